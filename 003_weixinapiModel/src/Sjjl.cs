@@ -1,0 +1,164 @@
+using System;
+
+namespace weixin_api.Model
+{
+    public class Sjjl
+    {
+        /// <summary>
+        /// Money fields are nullable but their getters never return null; an unset amount reads as
+        /// 0.
+        /// </summary>
+        private decimal? _dj;
+        private decimal? _ssje;
+        private decimal? _alipay;
+        private decimal? _wxpay;
+        private decimal? _czk;
+        private decimal? _xj;
+        private decimal? _xyk;
+        private decimal? _diy1;
+        private decimal? _diy2;
+        private decimal? _diy3;
+
+        public int? id {get;set;}
+        public string hykh {get;set;}
+        public string rq {get;set;}
+        /// <summary>
+        /// Unset gives 0 rather than null, so sums over the payment fields need no null checks, but
+        /// a true "not recorded" can't be told from a zero amount.
+        /// </summary>
+        public decimal? dj { get
+        {
+            if (!_dj.HasValue)
+            { return new decimal(0); }
+            else
+                return _dj;
+        }
+        // Null may still be stored; only the getter hides it.
+        set { _dj = value; }
+        }
+        /// <summary>
+        /// Counts, status and yxsj have no such default and can read as null.
+        /// </summary>
+        public int? sl {get;set;}
+        public int? sysl {get;set;}
+        public string jl {get;set;}
+        public string czy {get;set;}
+        public int? zt {get;set;}
+        public string bz {get;set;}
+        public string xmmch {get;set;}
+        public DateTime? yxsj {get;set;}
+        public string jzfs {get;set;}
+        public decimal? ssje {get
+        {
+            if (!_ssje.HasValue)
+            { return new decimal(0); }
+            else
+                return _ssje;
+        }
+        set { _ssje = value; }
+        }
+        /// <summary>
+        /// Same zero-for-unset rule applies to each payment method below; for example, alipay set
+        /// to null and wxpay to 12.50 read back as 0 and 12.50.
+        /// </summary>
+        public decimal? alipay { get
+        {
+            if (!_alipay.HasValue)
+            { return new decimal(0); }
+            else
+                return _alipay;
+        }
+        set { _alipay = value; }
+        }
+        public decimal? wxpay { get
+        {
+            if (!_wxpay.HasValue)
+            { return new decimal(0); }
+            else
+                return _wxpay;
+        }
+        set { _wxpay = value; }
+        }
+        /// <summary>
+        /// payno is a plain string and may be null.
+        /// </summary>
+        public string payno {get;set;}
+        public decimal? czk { get
+        {
+            if (!_czk.HasValue)
+            { return new decimal(0); }
+            else
+                return _czk;
+        }
+        set { _czk = value; }
+        }
+        public decimal? xj { get
+        {
+            if (!_xj.HasValue)
+            { return new decimal(0); }
+            else
+                return _xj;
+        }
+        set { _xj = value; }
+        }
+        public decimal? xyk
+        {
+            get
+            {
+                if (!_xyk.HasValue)
+                { return new decimal(0); }
+                else
+                    return _xyk;
+            }
+            set { _xyk = value; }
+        }
+        public decimal? diy1 { get
+        {
+            if (!_diy1.HasValue)
+            { return new decimal(0); }
+            else
+                return _diy1;
+        }
+        set { _diy1 = value; }
+        }
+        public decimal? diy2 { get
+        {
+            if (!_diy2.HasValue)
+            { return new decimal(0); }
+            else
+                return _diy2;
+        }
+        set { _diy2 = value; }
+        }
+        public decimal? diy3 { get
+        {
+            if (!_diy3.HasValue)
+            { return new decimal(0); }
+            else
+                return _diy3;
+        }
+        set { _diy3 = value; }
+        }
+        public string zdh {get;set;}
+        public string rq1 {get;set;}
+        public string sksj {get;set;}
+
+        /// <summary>
+        /// Zeroing every backing field up front means a new record reads 0 everywhere even before
+        /// any setter runs.
+        /// </summary>
+        public Sjjl()
+        {
+            _dj = new decimal(0);
+            _ssje = new decimal(0);
+            _alipay = new decimal(0);
+            _wxpay = new decimal(0);
+            _czk = new decimal(0);
+            _xj = new decimal(0);
+            _xyk = new decimal(0);
+            _diy1 = new decimal(0);
+            _diy2 = new decimal(0);
+            _diy3 = new decimal(0);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Configuration;
+using webapidal;
+
+namespace Client.Common
+{
+    public class AppSettingsConfig
+    {
+        /// <summary>
+        /// 获取token身份验证负责获取token地址
+        /// </summary>
+        public static string GetTokenApi
+        {
+            get
+            {
+                return ConfigurationManager.AppSettings["GetTokenApi"].ToString();
+            }
+        }
+
+        public static string StaffId
+        {
+            get
+            {
+                return ConfigurationManager.AppSettings["StaffId"].ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Newtonsoft.Json;
+
+namespace Client.Common
+{
+    public class WebApiHelper
+    {
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.SessionState;
+using System.Data.SqlClient;
+using System.Data;
+using webapidal;
+
+namespace ERPMobileCheckout
+{
+    public partial class Login : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            lblVer.InnerText = System.IO.File.ReadAllText(HttpContext.Current.Server.MapPath("~/ver.txt"));
+            if (!IsPostBack)
+            {
+
+            }
+        }
+
+        #region  登陆
+        protected void btnLogin_Click(object sender, EventArgs e)
+        {
+            BLLLoginList bll = new BLLLoginList();
+            this.spanTitle.InnerHtml = "";
+
+            SqlHelperHandle sh = new SqlHelperHandle();
+            SqlConnection cn = sh.RetConnection();
+
+            if (string.IsNullOrEmpty(username.Value.ToString()))
+            {
+                this.spanTitle.InnerHtml = "登录账户不能为空！";
+                return;
+            }
+            string pswd = string.Empty;
+            string bh = string.Empty;
+            string jlname = string.Empty;
+            string imgName = string.Empty;
+
+            string strSqlCount = "";
+
+
+            if (hidlogintype.Value == "")
+            {
+                this.spanTitle.InnerHtml = "请选择登录类型！";
+                return;
+            }
+
+            if (hidlogintype.Value == "member")
+            {
+                strSqlCount = "select * from  wx_hyxx  where  (hykh=@hykh or mobileno=@hykh) and  hymm=@hymm ";
+
+                SqlParameter[] ParamCount = new SqlParameter[]
+                 {
+                    new SqlParameter("@hykh", SqlDbType.VarChar),
+                    new SqlParameter("@hymm", SqlDbType.VarChar)
+                 };
+                ParamCount[0].Value = username.Value.Trim();
+                ParamCount[1].Value = password.Value;
+
+                DataTable dtPassword = webapidal.SqlHelper.ExecuteTable(strSqlCount, ParamCount);
+                if (dtPassword != null && dtPassword.Rows.Count > 0)
+                {
+                    weixin_api.Model.ModelAccount model = new weixin_api.Model.ModelAccount();
+                    model.UserName = dtPassword.Rows[0]["hykh"].ToString();
+                    model.UserPwd = dtPassword.Rows[0]["hymm"].ToString();
+                    model.UserBh = dtPassword.Rows[0]["hykh"].ToString();
+                    model.HidType = "member";
+                    bh = dtPassword.Rows[0]["hykh"].ToString();
+                    if (!bll.LoginAccountInfo(model, ref pswd))
+                    {
+                        this.spanTitle.InnerHtml = pswd;
+                        return;
+                    }
+                    Response.Redirect("~/gymPages/MemberCourse.aspx?bh=" + bh);
+                }
+                else { this.spanTitle.InnerHtml = "用户名或密码错误！"; }
+            }
+            else if (hidlogintype.Value == "jl")
+            {
+                strSqlCount = "select * from  wx_ygxx  where ( bh=@bh or ygmc=@bh) and  mm=@mm and zt='正常' ";
+                SqlParameter[] ParamCount = new SqlParameter[]
+                 {
+                    new SqlParameter("@bh", SqlDbType.VarChar),
+                    new SqlParameter("@mm", SqlDbType.VarChar)
+                 };
+                ParamCount[0].Value = username.Value.Trim();
+                ParamCount[1].Value = password.Value;
+
+                DataTable dtPassword = webapidal.SqlHelper.ExecuteTable(strSqlCount, ParamCount);
+                if (dtPassword != null && dtPassword.Rows.Count > 0)
+                {
+                    weixin_api.Model.ModelAccount model = new weixin_api.Model.ModelAccount();
+                    model.UserName = dtPassword.Rows[0]["ygmc"].ToString();
+                    model.UserPwd = dtPassword.Rows[0]["mm"].ToString();
+                    model.UserBh = dtPassword.Rows[0]["bh"].ToString();
+                    model.HidType = "jl";
+                    jlname = dtPassword.Rows[0]["ygmc"].ToString();
+                    if (!bll.LoginAccountInfo(model, ref pswd))
+                    {
+                        this.spanTitle.InnerHtml = pswd;
+                        return;
+                    }
+                    Response.Redirect("~/gymPages/StudentSubscribe.aspx?jlid=" + jlname);
+                }
+                else { this.spanTitle.InnerHtml = "用户名或密码错误！"; }
+            }
+        }
+        #endregion
+    }
+}
