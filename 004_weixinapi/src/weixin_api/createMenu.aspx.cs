@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.IO;
 using System.Net;
+using Client.Common;
 
 namespace weixin_api
 {
@@ -16,7 +17,7 @@ namespace weixin_api
             strmReader.Close();
             fs2.Close();
             String access_token = Request.QueryString["p"];
-            this.GetPage(string.Format("https://api.weixin.qq.com/cgi-bin/menu/create?access_token={0}", access_token), postData);
+            this.GetPage(string.Format("{0}/cgi-bin/menu/create?access_token={1}", AppSettingsConfig.WeChatApi, access_token), postData);
         }
 
         public string GetPage(string posturl, string postData)

@@ -24,6 +24,14 @@ namespace weixin_api
             {
                 Valid();
             }
+            else
+            {
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(HttpContext.Current.Request.InputStream, Encoding.UTF8))
+                {
+                    postStr = reader.ReadToEnd();
+                }
+                Handle(postStr);
+            }
         }
 
         /// <summary>

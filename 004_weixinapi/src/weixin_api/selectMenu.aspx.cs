@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.IO;
 using System.Net;
+using Client.Common;
 
 namespace weixin_api
 {
@@ -10,7 +11,7 @@ namespace weixin_api
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            this.GetPage("https://api.weixin.qq.com/cgi-bin/menu/get?access_token=access_token");
+            this.GetPage(AppSettingsConfig.WeChatApi + "/cgi-bin/menu/get?access_token=access_token");
         }
         public string GetPage(string posturl)
         {

@@ -14,7 +14,6 @@ using Newtonsoft;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using webapidal;
-using webapimodel;
 
 namespace WebApi.Controllers
 {

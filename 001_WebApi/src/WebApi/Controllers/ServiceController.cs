@@ -10,7 +10,6 @@ using System.Web.Http.Cors;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Server.Common;
-using Server.Controllers;
 using Server.Models;
 using weixin_api.Model;
 using webapidal;
@@ -55,7 +54,7 @@ namespace WebApi.Controllers
                     new SqlParameter("@ExpireTime",SqlDbType.VarChar,100),
                     };
 
-                    parasUpdate[0].Value = 10000;
+                    parasUpdate[0].Value = tokenInfo.StaffId;
                     parasUpdate[1].Value = tokenInfo.SignToken.ToString();
                     parasUpdate[2].Value = tokenInfo.ExpireTime.ToString();
 

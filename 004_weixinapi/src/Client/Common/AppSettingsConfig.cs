@@ -23,5 +23,27 @@ namespace Client.Common
                 return ConfigurationManager.AppSettings["StaffId"].ToString();
             }
         }
+
+        /// <summary>
+        /// 微信公众平台接口地址
+        /// </summary>
+        public static string WeChatApi
+        {
+            get
+            {
+                return ConfigurationManager.AppSettings["WeChatApi"].ToString();
+            }
+        }
+
+        /// <summary>
+        /// 同步接口地址(api/Service/PostData)
+        /// </summary>
+        public static string SyncApi
+        {
+            get
+            {
+                return ConfigurationManager.AppSettings["SyncApi"].ToString();
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Net;
 using System.IO;
+using Client.Common;
 
 namespace weixin_api.gymPages
 {
@@ -17,7 +18,7 @@ namespace weixin_api.gymPages
         {
 
             //创建HTTPWEBREQUEST对象
-            string strUrl = "http://203.0.113.85:23405/Ashx/PostHandler.ashx";
+            string strUrl = AppSettingsConfig.SyncApi;
             string json = "{\"oper\":\"getdata\"}";
             byte[] data = System.Text.Encoding.UTF8.GetBytes(json);
 

@@ -1,1 +1,0 @@
-using System;using System.Text;using System.Reflection;namespace Client.Common{public enum LogType{Overall=0,}}

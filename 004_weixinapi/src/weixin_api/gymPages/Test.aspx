@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="weixin_api.gymPages.Test" %>
+<!DOCTYPE html>
+<html>
+<head>
+<meta charset="utf-8" />
+<title>Test</title>
+</head>
+<body>
+<form id="form1" runat="server">
+<asp:HiddenField ID="hidhykh" runat="server" />
+<asp:HiddenField ID="hidtimeStamp" runat="server" />
+<asp:HiddenField ID="hidnonce" runat="server" />
+<asp:HiddenField ID="hidstaffid" runat="server" />
+<asp:HiddenField ID="hidsignature" runat="server" />
+<asp:HiddenField ID="hidtoken" runat="server" />
+<asp:HiddenField ID="hidjumphybh" runat="server" />
+<p><asp:Button ID="Button1" runat="server" Text="提交" /></p>
+</form>
+</body>
+</html>
