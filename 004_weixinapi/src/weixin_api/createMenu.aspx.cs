@@ -40,6 +40,7 @@ namespace weixin_api
                 Stream myStream = result.GetResponseStream();
                 StreamReader sr = new StreamReader(myStream, encoding);
                 string returnvalue = sr.ReadToEnd();
+                sr.Close();
                 string response = string.Empty;
                 Response.Write(returnvalue);
                 return returnvalue;
