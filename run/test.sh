@@ -8,7 +8,7 @@ mkdir -p .run
 rm -f .run/test.db
 GYM_DB=.run/test.db bash run/start.sh > .run/start.log 2>&1 &
 trap 'kill $!; wait' EXIT
-for port in 14330 8082 8080 8081; do
+for port in 14330 8082 9080 9081 8080 8081; do
     timeout 120 bash -c "until (echo > /dev/tcp/127.0.0.1/$port) 2>/dev/null; do sleep 1; done" || { cat .run/start.log; exit 1; }
 done
 dotnet test tests -nologo
