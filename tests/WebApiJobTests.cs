@@ -158,6 +158,11 @@ public class WebApiJobTests
         await Post("MemberSubscribe/Post", card, client);
         Assert.Equal("周五", Rows(await Get("MemberSubscribe/GetCourses?memberid=M005", client), "data").Single().GetProperty("hyxm").GetString());
         Assert.Equal("ok", (await Get("MemberSubscribe/GetKCType", client)).GetProperty("status").GetString());
+        string course = "{\"oper\":\"classadd\",\"tablename\":\"hykc;hykcmx\",\"data_hykc\":[" + Course("K6", "拳击", "孙教练") + "],\"data_hykcmx\":["
+            + string.Join(",", new[] { 18, 19 }.Select(h => $"{{\"kcid\":\"K6\",\"xh\":{h},\"rq\":\"{Days[1]}\",\"kssj\":\"{Days[1]} {h}:00:00\",\"jssj\":\"{Days[1]} {h + 1}:00:00\",\"rs\":5,\"tq\":0,\"bz\":\"\"}}")) + "]}";
+        await Post("MemberSubscribe/Post", course, client);
+        JsonElement times = await Json(await Client().GetAsync(WeChat + $"Ashx/GetDataHandler.ashx?oper=getsubscribeinfo&kcrq={Days[1]}&kcm={Q("拳击")}&kcjlmc={Q("孙教练")}"));
+        Assert.Equal(new[] { "18:00-19:00", "19:00-20:00" }, Rows(times, "ReContent").Select(r => r.GetProperty("timerange").GetString()));
 
         int kcmxid = await TimeId(Days[1]);
         string booking = $"{{\"oper\":\"bookadd\",\"tablename\":\"hyyd\",\"data_hyyd\":[{{\"id\":501,\"kcmxid\":{kcmxid},\"hybh\":\"M005\",\"hyxm\":\"周五\",\"sjjlid\":5}}]}}";

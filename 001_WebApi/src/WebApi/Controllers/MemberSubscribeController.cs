@@ -582,8 +582,9 @@ namespace WebApi.Controllers
                                         {
                                             sql = "delete from wx_hykcmx where kcid=@kcid ";
                                             qhsqlconn.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@kcid", (object)mymodel0.kcid ?? DBNull.Value) });
-
-
+                                        }
+                                        foreach (weixin_api.Model.Hykcmx mymodel0 in myreslist0)
+                                        {
                                             sql = string.Format("INSERT INTO wx_hykcmx (kcid, xh, rq, kssj, jssj, rs, tq, bz) VALUES (@kcid, @xh, @rq, @kssj, @jssj, @rs, @tq, @bz) ");
 
                                             SqlParameter[] parameters18 ={
