@@ -20,10 +20,11 @@ public class WeChatJobTests
         HttpResponseMessage member = await Login(Client(true), "member", "M001", "111");
         Assert.Equal(HttpStatusCode.Found, member.StatusCode);
         Assert.EndsWith("gymPages/MemberCourse.aspx?bh=M001", member.Headers.Location.ToString());
-        HttpResponseMessage coach = await Login(Client(true), "jl", "J001", "222");
+        string page = await Page(Client(), "login.aspx");
+        HttpResponseMessage coach = await Login(Client(true), Field(page, "hidlogintype"), "J001", "222");
         Assert.Contains("gymPages/StudentSubscribe.aspx?jlid=", coach.Headers.Location.ToString());
         Assert.EndsWith("王教练", WebUtility.UrlDecode(coach.Headers.Location.ToString()));
-        Assert.Equal("1.0.0", Field(await Page(Client(), "login.aspx"), "lblVer").Trim());
+        Assert.Equal("1.0.0", Field(page, "lblVer").Trim());
     }
 
     [Fact]

@@ -8,7 +8,7 @@
 <body>
 <form id="cd_form" runat="server">
 <asp:HiddenField ID="hidagenttype" runat="server" />
-<asp:HiddenField ID="hidlogintype" runat="server" />
+<asp:HiddenField ID="hidlogintype" runat="server" Value="jl" />
 <asp:HiddenField ID="hidBusinessNum" runat="server" />
 <p><input type="checkbox" id="checkboxcmember" runat="server" onclick="document.getElementById('hidlogintype').value=this.checked?'member':'jl';" /> <label for="checkboxcmember">会员登录（不选为教练登录）</label></p>
 <p>账号：<input type="text" id="username" runat="server" /></p>
