@@ -43,7 +43,7 @@ public class RuleTests
             ("oper=getmemberinfo", "mxid为空"), ("oper=signin&ydid=1", "kcmxid为空"), ("oper=getmysubscribelist", "memberbh为空"),
             ("oper=getsubscribeinfo&kcrq=x&kcm=y", "jl为空"), ("oper=loadkcdatetime&mch=x", "jl为空") })
         {
-            JsonElement answer = await Json(await Client().GetAsync(WeChat + "Ashx/GetDataHandler.ashx?" + query));
+            JsonElement answer = await Handler(query);
             Assert.Equal("error", answer.GetProperty("ReState").GetString());
             Assert.Equal(message, answer.GetProperty("ReContent").GetString().Trim());
         }
@@ -54,8 +54,8 @@ public class RuleTests
     {
         await Seeded();
         string booking = $"{{\"oper\":\"wx_bookadd\",\"tablename\":\"hyyd\",\"data_hyyd\":[{{\"id\":7,\"kcmxid\":{await TimeId(Days[3])},\"hybh\":\"M002\",\"hyxm\":\"李四\",\"sjjlid\":1}}]}}";
-        await Json(await Client().GetAsync(WeChat + "Ashx/GetDataHandler.ashx?oper=bookcourse&courselists=" + Q(booking)));
-        JsonElement row = Rows(await Json(await Client().GetAsync(WeChat + "Ashx/GetDataHandler.ashx?oper=getmysubscribelist&memberbh=M002")), "ReContent").Single();
+        await Handler("oper=bookcourse&courselists=" + Q(booking));
+        JsonElement row = Rows(await Handler("oper=getmysubscribelist&memberbh=M002"), "ReContent").Single();
         DateTime day = DateTime.Parse(Days[3]);
         Assert.Equal($"{day.Month}月{day.Day}日", row.GetProperty("newdate").GetString());
         Assert.Equal(new CultureInfo("zh-CN").DateTimeFormat.GetDayName(day.DayOfWeek), row.GetProperty("currentday").GetString());

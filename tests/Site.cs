@@ -35,6 +35,10 @@ public static class Site
 
     public static string Q(string value) => Uri.EscapeDataString(value);
 
+    /// <summary>GET the WeChat site's GetDataHandler.ashx with the given query.</summary>
+    public static async Task<JsonElement> Handler(string query) =>
+        await Json(await Client().GetAsync(WeChat + "Ashx/GetDataHandler.ashx?" + query));
+
     public static Task Seeded() => seeded.Value;
 
     static async Task Seed()
@@ -64,7 +68,7 @@ public static class Site
     /// <summary>The course times of K1 on the given day (as GetDataHandler's getsubscribeinfo lists them).</summary>
     public static async Task<int> TimeId(string day)
     {
-        JsonElement answer = await Json(await Client().GetAsync(WeChat + $"Ashx/GetDataHandler.ashx?oper=getsubscribeinfo&kcrq={day}&kcm={Q("瑜伽")}&kcjlmc={Q("王教练")}"));
+        JsonElement answer = await Handler($"oper=getsubscribeinfo&kcrq={day}&kcm={Q("瑜伽")}&kcjlmc={Q("王教练")}");
         return Rows(answer, "ReContent")[0].GetProperty("mxid").GetInt32();
     }
 

@@ -10,9 +10,6 @@ public class WeChatJobTests
 {
     static async Task<string> Page(HttpClient client, string page) => await client.GetStringAsync(WeChat + page);
 
-    static async Task<JsonElement> Handler(string query) =>
-        await Json(await Client().GetAsync(WeChat + "Ashx/GetDataHandler.ashx?" + query));
-
     [Fact]
     public async Task Login_SendsMembersAndCoachesToTheirPages()
     {

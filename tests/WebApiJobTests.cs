@@ -161,7 +161,7 @@ public class WebApiJobTests
         string course = "{\"oper\":\"classadd\",\"tablename\":\"hykc;hykcmx\",\"data_hykc\":[" + Course("K6", "拳击", "孙教练") + "],\"data_hykcmx\":["
             + string.Join(",", new[] { 18, 19 }.Select(h => $"{{\"kcid\":\"K6\",\"xh\":{h},\"rq\":\"{Days[1]}\",\"kssj\":\"{Days[1]} {h}:00:00\",\"jssj\":\"{Days[1]} {h + 1}:00:00\",\"rs\":5,\"tq\":0,\"bz\":\"\"}}")) + "]}";
         await Post("MemberSubscribe/Post", course, client);
-        JsonElement times = await Json(await Client().GetAsync(WeChat + $"Ashx/GetDataHandler.ashx?oper=getsubscribeinfo&kcrq={Days[1]}&kcm={Q("拳击")}&kcjlmc={Q("孙教练")}"));
+        JsonElement times = await Handler($"oper=getsubscribeinfo&kcrq={Days[1]}&kcm={Q("拳击")}&kcjlmc={Q("孙教练")}");
         Assert.Equal(new[] { "18:00-19:00", "19:00-20:00" }, Rows(times, "ReContent").Select(r => r.GetProperty("timerange").GetString()));
 
         int kcmxid = await TimeId(Days[1]);
