@@ -2,6 +2,7 @@ using System.Net;
 using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,12 +45,14 @@ public static class Site
     static async Task Seed()
     {
         string times = string.Join(",", Site.Days.Select((d, i) =>
-            $"{{\"kcid\":\"K1\",\"xh\":{i + 1},\"rq\":\"{d}\",\"kssj\":\"{d} 09:00:00\",\"jssj\":\"{d} 10:00:00\",\"rs\":10,\"tq\":0,\"bz\":\"\"}}"));
+            $"{{\"kcid\":\"K1\",\"xh\":{i + 1},\"rq\":\"{d}\",\"kssj\":\"{d} 09:00:00\",\"jssj\":\"{d} 10:00:00\",\"rs\":10,\"tq\":0,\"bz\":\"\"}}"))
+            + string.Join("", new[] { 0, 30 }.Select((tq, i) => // another coach's course, the second time with an advance-booking limit
+            $",{{\"kcid\":\"K2\",\"xh\":{i + 1},\"rq\":\"{Days[1]}\",\"kssj\":\"{Days[1]} {18 + i}:00:00\",\"jssj\":\"{Days[1]} {19 + i}:00:00\",\"rs\":5,\"tq\":{tq},\"bz\":\"\"}}"));
         foreach (string body in new[] {
             "{\"oper\":\"hyxxadd\",\"tablename\":\"hyxx\",\"data_hyxx\":[{\"hykh\":\"M001\",\"hyxm\":\"张三\",\"mm\":\"111\"},{\"hykh\":\"M002\",\"hyxm\":\"李四\",\"mm\":\"old\"}]}",
             "{\"oper\":\"ygxxadd\",\"tablename\":\"ygxx\",\"data_ygxx\":[{\"bh\":\"J001\",\"ygmc\":\"王教练\",\"mm\":\"222\",\"zt\":\"正常\"}]}",
             "{\"oper\":\"sjjladd\",\"tablename\":\"sjjl\",\"data_sjjl\":[" + Card(1, "M001", "瑜伽", 8) + "]}",
-            "{\"oper\":\"classadd\",\"tablename\":\"hykc;hykcmx\",\"data_hykc\":[" + Course("K1", "瑜伽", "王教练") + "],\"data_hykcmx\":[" + times + "]}" })
+            "{\"oper\":\"classadd\",\"tablename\":\"hykc;hykcmx\",\"data_hykc\":[" + Course("K1", "瑜伽", "王教练") + "," + Course("K2", "舞蹈", "钱教练") + "],\"data_hykcmx\":[" + times + "]}" })
         {
             JsonElement answer = await Post("Service/PostData", body);
             Assert.Equal("ok", answer.GetProperty("result").GetString());
@@ -70,6 +73,20 @@ public static class Site
     {
         JsonElement answer = await Handler($"oper=getsubscribeinfo&kcrq={day}&kcm={Q("瑜伽")}&kcjlmc={Q("王教练")}");
         return Rows(answer, "ReContent")[0].GetProperty("mxid").GetInt32();
+    }
+
+    /// <summary>One column of a query on the stand-in's database file (GYM_DB), read-only.</summary>
+    public static List<object> Db(string sql)
+    {
+        using var db = new SqliteConnection($"Data Source={Environment.GetEnvironmentVariable("GYM_DB")};Mode=ReadOnly");
+        db.Open();
+        using SqliteDataReader reader = new SqliteCommand(sql, db).ExecuteReader();
+        var values = new List<object>();
+        while (reader.Read())
+        {
+            values.Add(reader.GetValue(0));
+        }
+        return values;
     }
 
     /// <summary>The value of a hidden field or the text of an element with that id.</summary>

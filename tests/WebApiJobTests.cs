@@ -27,6 +27,8 @@ public class WebApiJobTests
         Assert.Equal(200, answer.GetProperty("StatusCode").GetInt32());
         Assert.Equal(5, answer.GetProperty("Data").GetProperty("StaffId").GetInt32());
         Assert.True(Guid.TryParse(answer.GetProperty("Data").GetProperty("SignToken").GetString(), out _));
+        await Get("Service/GetToken?staffId=6");
+        Assert.Equal(new object[] { 5L, 6L }, Db("select StaffId from wx_Token where StaffId in (5, 6) order by StaffId"));
         foreach (string staffId in new[] { "", "abc" })
         {
             JsonElement bad = await Get("Service/GetToken?staffId=" + staffId);
@@ -67,11 +69,7 @@ public class WebApiJobTests
         await Seeded();
         int kcmxid = await TimeId(Days[3]);
         await Get("Service/BookCourse?courselists=" + Q(Booking(302, kcmxid, "M001")));
-        JsonElement booking = Rows(await Get($"Service/GetMyKCList?memberbh=M001&kcjl={Q("王教练")}&kcmc={Q("瑜伽")}"), "msg")
-            .First(r => r.GetProperty("id").GetInt32() == 302);
-        int hyydid = booking.GetProperty("hyydid").GetInt32();
-
-        JsonElement answer = await Get($"Service/SignIn?ydid={hyydid}&kcmxid={kcmxid}&qdrq={Q(Days[3] + " 09:05:00")}&hybh=M001");
+        JsonElement answer = await Get($"Service/SignIn?ydid=302&kcmxid={kcmxid}&qdrq={Q(Days[3] + " 09:05:00")}&hybh=M001");
         Assert.Equal("ok", answer.GetProperty("result").GetString());
         JsonElement signed = Rows(await Get($"Service/GetMyKCList?memberbh=M001&kcjl={Q("王教练")}&kcmc={Q("瑜伽")}"), "msg")
             .First(r => r.GetProperty("id").GetInt32() == 302);
@@ -83,9 +81,11 @@ public class WebApiJobTests
     {
         await Seeded();
         JsonElement[] rows = Rows(await Get($"Service/GetCourseList?kcjl={Q("王教练")}&kcmch={Q("瑜伽")}&sjjlid=1&hybh=M009"), "msg");
-        JsonElement[] yoga = rows.Where(r => r.GetProperty("kcmch").GetString() == "瑜伽").ToArray();
-        Assert.Equal(Days.Length, yoga.Length);
-        Assert.All(yoga, r => Assert.Equal("09:00:00", r.GetProperty("kssj").GetString()));
+        Assert.Equal(Days.Length, rows.Length);
+        Assert.All(rows, r => Assert.Equal("瑜伽", r.GetProperty("kcmch").GetString()));
+        Assert.All(rows, r => Assert.Equal("09:00:00", r.GetProperty("kssj").GetString()));
+        JsonElement[] dance = Rows(await Get($"Service/GetCourseList?kcjl={Q("钱教练")}&kcmch={Q("舞蹈")}&sjjlid=1&hybh=M009"), "msg");
+        Assert.Equal(new[] { "18:00:00", "19:00:00" }, dance.Select(r => r.GetProperty("kssj").GetString()).Order());
     }
 
     [Fact]
@@ -170,7 +170,8 @@ public class WebApiJobTests
         Assert.Contains(Rows(booked, "hyyddata"), r => r.GetProperty("hybh").GetString() == "M005");
         Assert.Contains(Rows(await Get("MemberSubscribe/GetJlCourses?kcjl=" + Q("王教练"), client), "data"), r => r.GetProperty("ydid").GetInt32() == 501);
         Assert.Contains(Rows(await Get($"MemberSubscribe/GetMemberSubscribe?kcm=All&kcjlmc={Q("王教练")}", client), "data"), r => r.GetProperty("ydid").GetInt32() == 501);
-        Assert.Equal("ok", (await Get($"MemberSubscribe/GetCourseList?kcjl={Q("王教练")}&kcmch={Q("瑜伽")}&sjjlid=5&hybh=M005", client)).GetProperty("status").GetString());
+        JsonElement[] dance = Rows(await Get($"MemberSubscribe/GetCourseList?kcjl={Q("钱教练")}&kcmch={Q("舞蹈")}&sjjlid=5&hybh=M005", client), "data");
+        Assert.Equal(new[] { "18:00:00", "19:00:00" }, dance.Select(r => r.GetProperty("kssj").GetString()).Order());
 
         JsonElement signIn = await Json(await client.PostAsync(Api + $"MemberSubscribe/SignIn?ydid=501&kcmxid={kcmxid}&qdrq={Q(Days[1] + " 09:02:00")}&hybh=M005", null));
         Assert.Equal("ok", signIn.GetProperty("status").GetString());

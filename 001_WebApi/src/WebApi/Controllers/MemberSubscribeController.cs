@@ -135,17 +135,17 @@ namespace WebApi.Controllers
             DataTable dt = null;
             try
             {
-                string sql = " select hyyd.id  as ydid,sjjlid,hybh,hyxm,hykc.mch,hykc.id , hykcmx.xh,hykc.kcmch,hykc.kcjl,hykcmx.kssj,hykcmx.jssj,ydrq,qdrq,hykcmx.bz ,hyyd.kcmxid from wx_hyyd as hyyd ,wx_hykc as hykc,wx_hykcmx as hykcmx where hyyd.kcmxid = hykcmx.id  ";
+                string sql = " select hyyd.id  as ydid,sjjlid,hybh,hyxm,hykc.mch,hykc.id , hykcmx.xh,hykc.kcmch,hykc.kcjl,hykcmx.kssj,hykcmx.jssj,ydrq,qdrq,hykcmx.bz ,hyyd.kcmxid from wx_hyyd as hyyd ,wx_hykc as hykc,wx_hykcmx as hykcmx where hyyd.kcmxid = hykcmx.id and hykcmx.kcid=hykc.id ";
                 if (!String.IsNullOrEmpty(kcm))
                 {
                     if (kcm == "All")
                     {
-                        sql += "  and hykcmx.kcid=hykc.id and  hykc.kcjl=@kcjlmc ";
+                        sql += "  and  hykc.kcjl=@kcjlmc ";
                        
                     }
                     else
                     {
-                        sql += "  and hykcmx.kcid=hykc.id and  hykc.kcjl=@kcjlmc and  hykc.kcmch=@kcm ";
+                        sql += "  and  hykc.kcjl=@kcjlmc and  hykc.kcmch=@kcm ";
                       
                     }
                 }
@@ -371,8 +371,8 @@ namespace WebApi.Controllers
                             foreach (DataRow dr in dt.Rows)
                             {
                                 resultrt += "{";
-                                resultrt += "\"" + "hybh" + "\": \"" + dr["hybh"].ToString() + "\",";
-                                resultrt += "\"" + "hyxm" + "\": \"" + dr["hyxm"].ToString() + "\",";
+                                resultrt += "\"" + "hybh" + "\": " + JsonConvert.ToString(dr["hybh"].ToString()) + ",";
+                                resultrt += "\"" + "hyxm" + "\": " + JsonConvert.ToString(dr["hyxm"].ToString()) + ",";
                                 resultrt += "\"" + "kcmxid" + "\": \"" + dr["kcmxid"].ToString() + "\",";
                                 resultrt += "\"" + "wlydid" + "\": \"" + dr["hyydid"].ToString() + "\" ";
                                 resultrt += "},";
@@ -436,7 +436,7 @@ namespace WebApi.Controllers
             DataTable dt = null;
             try
             {
-                string sql = " select mx.id, kc.kcjl,kc.kcmch, mx.rq, convert(char(8),mx.kssj,108) as kssj,convert(char(8),mx.jssj,108) as jssj  from wx_hykcmx as mx   inner join wx_hykc as kc  on mx.kcid = kc.id where kc.kcjl = @kcjl  and  kc.kcmch = @kcmch and mx.rs > (select COUNT(*) as ydrs  from wx_hyyd where sjjlid = @sjjlid  and hybh = @hybh)  and mx.rq<>(Datename(year, GetDate()) + '-' + Datename(month, GetDate()) + '-' + Datename(day, GetDate()))  and DATENAME(MI, GETDATE())<= (select DATENAME(MI, mx.kssj))-mx.tq  and mx.id not in (select kcmxid  from  wx_hyyd where hybh=@hybh) ";
+                string sql = " select mx.id, kc.kcjl,kc.kcmch, mx.rq, convert(char(8),mx.kssj,108) as kssj,convert(char(8),mx.jssj,108) as jssj  from wx_hykcmx as mx   inner join wx_hykc as kc  on mx.kcid = kc.id where kc.kcjl = @kcjl  and  kc.kcmch = @kcmch and mx.rs > (select COUNT(*) as ydrs  from wx_hyyd where sjjlid = @sjjlid  and hybh = @hybh)  and mx.rq<>convert(varchar(10),GETDATE(),120)  and GETDATE()<=DATEADD(mi,-mx.tq,mx.kssj)  and mx.id not in (select kcmxid  from  wx_hyyd where hybh=@hybh) ";
                 SqlParameter[] parameters28 ={
                             new SqlParameter("@kcjl", SqlDbType.VarChar),
                             new SqlParameter("@kcmch", SqlDbType.VarChar),

@@ -41,11 +41,12 @@ namespace WebApi.Controllers
                 tokenInfo.SignToken = Guid.NewGuid();
                 tokenInfo.ExpireTime = DateTime.Now.AddDays(1);
                 HttpRuntime.Cache.Insert(tokenInfo.StaffId.ToString(), tokenInfo, null, tokenInfo.ExpireTime, TimeSpan.Zero);
+                SqlConnection conn = null;
                 try
                 {
                     var sqlHelper = new SqlHelperHandle();
-                    SqlConnection conn = sqlHelper.RetConnection();
-                    string deleteOldToken = "delete from wx_Token ";
+                    conn = sqlHelper.RetConnection();
+                    string deleteOldToken = "delete from wx_Token where StaffId=@StaffId ";
                     string insertNewToken = string.Format("INSERT INTO wx_Token (StaffId,SignToken,ExpireTime) VALUES (@StaffId,@SignToken,@ExpireTime) ");
                     SqlParameter[] parasUpdate = 
                     {
@@ -58,14 +59,19 @@ namespace WebApi.Controllers
                     parasUpdate[1].Value = tokenInfo.SignToken.ToString();
                     parasUpdate[2].Value = tokenInfo.ExpireTime.ToString();
 
-                    sqlHelper.ExecuteNonQuery(conn, deleteOldToken);
+                    sqlHelper.ExecuteNonQuery(conn, deleteOldToken, new SqlParameter[] { new SqlParameter("@StaffId", tokenInfo.StaffId) });
                     sqlHelper.ExecuteNonQuery(conn, insertNewToken, parasUpdate);
-
-                    conn.Close();
                 }
                 catch (Exception ex)
                 {
                     LogHelper.Info("token:" + ex.Message ?? "", LogType.Overall);
+                }
+                finally
+                {
+                    if (conn != null)
+                    {
+                        conn.Close();
+                    }
                 }
             }
             res = new ResultMsg();
@@ -138,16 +144,16 @@ namespace WebApi.Controllers
             DataTable dt = null;
             try
             {
-                string strSql = string.Format(" select hyyd.id  as ydid,sjjlid,hybh,hyxm,hykc.mch,hykc.id , hykcmx.xh,hykc.kcmch,hykc.kcjl,hykcmx.kssj,hykcmx.jssj,ydrq,qdrq,hykcmx.bz ,hyyd.kcmxid from wx_hyyd as hyyd ,wx_hykc as hykc,wx_hykcmx as hykcmx where hyyd.kcmxid = hykcmx.id  ");
+                string strSql = string.Format(" select hyyd.id  as ydid,sjjlid,hybh,hyxm,hykc.mch,hykc.id , hykcmx.xh,hykc.kcmch,hykc.kcjl,hykcmx.kssj,hykcmx.jssj,ydrq,qdrq,hykcmx.bz ,hyyd.kcmxid from wx_hyyd as hyyd ,wx_hykc as hykc,wx_hykcmx as hykcmx where hyyd.kcmxid = hykcmx.id and hykcmx.kcid=hykc.id ");
                 if (!string.IsNullOrEmpty(kcm))
                 {
                     if (kcm == "All")
                     {
-                        strSql += string.Format("  and hykcmx.kcid=hykc.id and  hykc.kcjl=@kcjlmc ");
+                        strSql += string.Format("  and  hykc.kcjl=@kcjlmc ");
                     }
                     else
                     {
-                        strSql += string.Format("  and hykcmx.kcid=hykc.id and  hykc.kcjl=@kcjlmc and  hykc.kcmch=@kcm ");
+                        strSql += string.Format("  and  hykc.kcjl=@kcjlmc and  hykc.kcmch=@kcm ");
                     }
                 }
                 SqlParameter[] parm = { new SqlParameter("@kcm", SqlDbType.VarChar), new SqlParameter("@kcjlmc", SqlDbType.VarChar) };
@@ -185,7 +191,7 @@ namespace WebApi.Controllers
             string strUpdateSql = "";
             try
             {
-                strUpdateSql = string.Format("update wx_hyyd set qdrq=@qdrq ,czy=@czy  where  hyydid=@id  and  kcmxid=@kcmxid ");
+                strUpdateSql = string.Format("update wx_hyyd set qdrq=@qdrq ,czy=@czy  where  id=@id  and  kcmxid=@kcmxid ");
                 SqlParameter[] parasUpdate = 
                     {
                          new SqlParameter("@id",SqlDbType.Int ),
@@ -196,7 +202,7 @@ namespace WebApi.Controllers
                     };
                 parasUpdate[0].Value = int.Parse(ydid);
                 parasUpdate[1].Value = int.Parse(kcmxid);
-                parasUpdate[2].Value = !string.IsNullOrEmpty(qdrq) ? DateTime.Parse(qdrq).ToString() : "";
+                parasUpdate[2].Value = !string.IsNullOrEmpty(qdrq) ? DateTime.Parse(qdrq).ToString("yyyy-MM-dd HH:mm:ss") : "";
                 parasUpdate[3].Value = hybh;
                 sqlHelper.ExecuteNonQuery(conn, strUpdateSql, parasUpdate);//包括update 和 delete
 
@@ -321,8 +327,8 @@ namespace WebApi.Controllers
                             parasInsert[1].Value = item.kcmxid;
                             parasInsert[2].Value = item.hybh;
                             parasInsert[3].Value = item.hyxm;
-                            parasInsert[4].Value = DateTime.Parse(item.ydrq).ToString();
-                            parasInsert[5].Value = !string.IsNullOrEmpty(item.qdrq) ? DateTime.Parse(item.qdrq).ToString() : "";
+                            parasInsert[4].Value = DateTime.Parse(item.ydrq).ToString("yyyy-MM-dd HH:mm:ss");
+                            parasInsert[5].Value = !string.IsNullOrEmpty(item.qdrq) ? DateTime.Parse(item.qdrq).ToString("yyyy-MM-dd HH:mm:ss") : "";
                             parasInsert[6].Value = item.czy;
                             parasInsert[7].Value = item.sjjlid;
                             parasInsert[8].Value = item.bz;
@@ -363,9 +369,9 @@ namespace WebApi.Controllers
             {
                 string strSql = string.Format(" select mx.id, kc.kcjl,kc.kcmch, mx.rq, convert(char(8),convert(datetime,mx.kssj),108) as kssj,convert(char(8),convert(datetime,mx.jssj),108) as jssj " +
                                                      " from wx_hykcmx as mx  " +
-                                                     " inner join wx_hykc as kc  on mx.kcid = kc.id where kc.kcjl = @kcjl  and  kc.kcmch = @kcmch and mx.rs=0 or (mx.rs>0 and (mx.rs > (select COUNT(*) as ydrs " +
-                                                     " from wx_hyyd where sjjlid = @sjjlid  and hybh = @hybh)) ) and mx.rq<>(Datename(year, GetDate()) + '-' + Datename(month, GetDate()) + '-' + Datename(day, GetDate())) " +
-                                                     " and mx.tq=0 or (mx.tq>0  and  DATENAME(MI, GETDATE())<= (select DATENAME(MI, mx.kssj))-mx.tq)  and mx.id not in (select kcmxid  from  wx_hyyd where hybh=@hybh) ");
+                                                     " inner join wx_hykc as kc  on mx.kcid = kc.id where kc.kcjl = @kcjl  and  kc.kcmch = @kcmch and (mx.rs=0 or (mx.rs>0 and (mx.rs > (select COUNT(*) as ydrs " +
+                                                     " from wx_hyyd where sjjlid = @sjjlid  and hybh = @hybh)) )) and mx.rq<>convert(varchar(10),GETDATE(),120) " +
+                                                     " and (mx.tq=0 or (mx.tq>0  and  GETDATE()<=DATEADD(mi,-mx.tq,mx.kssj)))  and mx.id not in (select kcmxid  from  wx_hyyd where hybh=@hybh) ");
                 SqlParameter[] parm = { new SqlParameter("@kcjl", SqlDbType.VarChar), new SqlParameter("@kcmch", SqlDbType.VarChar), new SqlParameter("@sjjlid", SqlDbType.VarChar), new SqlParameter("@hybh", SqlDbType.VarChar) };
                 parm[0].Value = kcjl;
                 parm[1].Value = kcmch;
@@ -969,8 +975,8 @@ namespace WebApi.Controllers
                         foreach (DataRow dr in hydt.Rows)
                         {
                             jsonHyyd += "{";
-                            jsonHyyd += "\"hybh\": \"" + dr["hybh"].ToString() + "\",";
-                            jsonHyyd += "\"hyxm\": \"" + dr["hyxm"].ToString() + "\",";
+                            jsonHyyd += "\"hybh\": " + JsonConvert.ToString(dr["hybh"].ToString()) + ",";
+                            jsonHyyd += "\"hyxm\": " + JsonConvert.ToString(dr["hyxm"].ToString()) + ",";
                             jsonHyyd += "\"kcmxid\": \"" + dr["kcmxid"].ToString() + "\",";
                             jsonHyyd += "\"wlydid\": \"" + dr["hyydid"].ToString() + "\" ";
                             jsonHyyd += "},";
