@@ -54,8 +54,11 @@ public class RuleTests
     {
         await Seeded();
         string booking = $"{{\"oper\":\"wx_bookadd\",\"tablename\":\"hyyd\",\"data_hyyd\":[{{\"id\":7,\"kcmxid\":{await TimeId(Days[3])},\"hybh\":\"M002\",\"hyxm\":\"李四\",\"sjjlid\":1}}]}}";
-        await Handler("oper=bookcourse&courselists=" + Q(booking));
-        JsonElement row = Rows(await Handler("oper=getmysubscribelist&memberbh=M002"), "ReContent").Single();
+        HttpClient member = Client(true);
+        await Login(member, "member", "M002", "old");
+        await Handler("oper=bookcourse&courselists=" + Q(booking), member);
+        string memberbh = Field(await member.GetStringAsync(WeChat + "gymPages/MySubscribeList.aspx"), "hidsubcribemember");
+        JsonElement row = Rows(await Handler("oper=getmysubscribelist&memberbh=" + Q(memberbh)), "ReContent").Single();
         DateTime day = DateTime.Parse(Days[3]);
         Assert.Equal($"{day.Month}月{day.Day}日", row.GetProperty("newdate").GetString());
         Assert.Equal(new CultureInfo("zh-CN").DateTimeFormat.GetDayName(day.DayOfWeek), row.GetProperty("currentday").GetString());

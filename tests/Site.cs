@@ -36,9 +36,9 @@ public static class Site
 
     public static string Q(string value) => Uri.EscapeDataString(value);
 
-    /// <summary>GET the WeChat site's GetDataHandler.ashx with the given query.</summary>
-    public static async Task<JsonElement> Handler(string query) =>
-        await Json(await Client().GetAsync(WeChat + "Ashx/GetDataHandler.ashx?" + query));
+    /// <summary>GET the WeChat site's GetDataHandler.ashx with the given query, as the given (logged-in) client or anonymously.</summary>
+    public static async Task<JsonElement> Handler(string query, HttpClient client = null) =>
+        await Json(await (client ?? Client()).GetAsync(WeChat + "Ashx/GetDataHandler.ashx?" + query));
 
     public static Task Seeded() => seeded.Value;
 

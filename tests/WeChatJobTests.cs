@@ -43,6 +43,7 @@ public class WeChatJobTests
     {
         HttpClient client = Client(true);
         Assert.Equal("出错了", Field(await Page(client, "err.aspx?err=" + Q("出错了")), "Label_err"));
+        Assert.Equal("数量<1", Field(await Page(client, "err.aspx?err=" + Q("数量<1")), "Label_err"));
         HttpResponseMessage back = await PostBack(client, "err.aspx", ("Button1", "返回"));
         Assert.EndsWith("login.aspx", back.Headers.Location.ToString());
     }
@@ -131,22 +132,30 @@ public class WeChatJobTests
         int mxid = times[0].GetProperty("mxid").GetInt32();
 
         string booking = $"{{\"oper\":\"wx_bookadd\",\"tablename\":\"hyyd\",\"data_hyyd\":[{{\"id\":0,\"kcmxid\":{mxid},\"hybh\":\"M001\",\"hyxm\":\"张三\",\"sjjlid\":1,\"state\":1}}]}}";
-        Assert.Equal("success", (await Handler("oper=bookcourse&courselists=" + Q(booking))).GetProperty("ReState").GetString());
+        Assert.Equal("success", (await Handler("oper=bookcourse&courselists=" + Q(booking), member)).GetProperty("ReState").GetString());
         Assert.Equal("done", Rows(await Handler(list), "ReContent").Single(r => r.GetProperty("mxid").GetInt32() == mxid).GetProperty("isdone").GetString());
-        JsonElement mine = Rows(await Handler("oper=getmysubscribelist&memberbh=M001"), "ReContent").Single(r => r.GetProperty("kcmxid").GetInt32() == mxid && r.GetProperty("id").GetInt32() == 0);
+        string myList = "oper=getmysubscribelist&memberbh=" + Q(Field(await Page(member, "gymPages/MySubscribeList.aspx"), "hidsubcribemember"));
+        JsonElement mine = Rows(await Handler(myList), "ReContent").Single(r => r.GetProperty("kcmxid").GetInt32() == mxid && r.GetProperty("id").GetInt32() == 0);
         int hyydid = mine.GetProperty("hyydid").GetInt32();
+        Assert.Equal("error", (await Handler("oper=getmysubscribelist&memberbh=M001")).GetProperty("ReState").GetString());
         JsonElement[] pending = Rows(await Post("Service/PostData", "{\"oper\":\"getdata\",\"tablename\":\"hyyd\"}"), "data");
         Assert.Contains(pending, r => r.GetProperty("wlydid").GetString() == hyydid.ToString());
-        Assert.Contains(Rows(await Handler("oper=getmemberinfo&mxid=" + mxid), "ReContent"), r => r.GetProperty("hyxm").GetString() == "张三");
+        HttpClient coach = Client(true);
+        await Login(coach, "jl", "J001", "222");
+        Assert.Contains(Rows(await Handler("oper=getmemberinfo&mxid=" + mxid, coach), "ReContent"), r => r.GetProperty("hyxm").GetString() == "张三");
+        foreach (string query in new[] { "oper=bookcourse&courselists=" + Q(booking), "oper=getmemberinfo&mxid=" + mxid, $"oper=signin&ydid={hyydid}&kcmxid={mxid}", "oper=cancelsignin&ydid=" + hyydid })
+        {
+            Assert.Equal("未登录", (await Handler(query)).GetProperty("ReContent").GetString());
+        }
 
         string mySubscribe = await Page(member, $"gymPages/MySubscribe.aspx?hyno=M001&jl={Q("王教练")}&kc={Q("瑜伽")}&jumpjlid=1&jumpkcmch=x&jumpkcjl=x");
         JsonElement[] kclist = Rows(await Handler($"oper=getmykclist&memberbh={Q(Field(mySubscribe, "hidmemberinfo"))}&kcjl={Q(Field(mySubscribe, "hidjl"))}&kcmc={Q(Field(mySubscribe, "hidkc"))}"), "ReContent");
         Assert.Contains(kclist, r => r.GetProperty("hyydid").GetInt32() == hyydid);
 
-        Assert.Equal("success", (await Handler($"oper=signin&ydid={hyydid}&kcmxid={mxid}")).GetProperty("ReState").GetString());
-        Assert.Equal(0, Rows(await Handler("oper=getmemberinfo&mxid=" + mxid), "ReContent").Single(r => r.GetProperty("hyydid").GetInt32() == hyydid).GetProperty("qdstate").GetInt32());
-        Assert.Equal("success", (await Handler("oper=cancelsignin&ydid=" + hyydid)).GetProperty("ReState").GetString());
-        Assert.Equal(0, Rows(await Handler("oper=getmysubscribelist&memberbh=M001"), "ReContent").Single(r => r.GetProperty("hyydid").GetInt32() == hyydid).GetProperty("cancelstate").GetInt32());
+        Assert.Equal("success", (await Handler($"oper=signin&ydid={hyydid}&kcmxid={mxid}", coach)).GetProperty("ReState").GetString());
+        Assert.Equal(0, Rows(await Handler("oper=getmemberinfo&mxid=" + mxid, coach), "ReContent").Single(r => r.GetProperty("hyydid").GetInt32() == hyydid).GetProperty("qdstate").GetInt32());
+        Assert.Equal("success", (await Handler("oper=cancelsignin&ydid=" + hyydid, member)).GetProperty("ReState").GetString());
+        Assert.Equal(0, Rows(await Handler(myList), "ReContent").Single(r => r.GetProperty("hyydid").GetInt32() == hyydid).GetProperty("cancelstate").GetInt32());
     }
 
     [Fact]
@@ -168,7 +177,11 @@ public class WeChatJobTests
     [Fact]
     public async Task InterfaceTest_AnswersWeChatsUrlCheckAndEchoesTextMessages()
     {
-        Assert.Equal("abc123", await Client().GetStringAsync(WeChat + "interfaceTest.ashx?echoStr=abc123"));
+        string[] signed = { "YOUR_TOKEN", "1700000000", "nonce1" }; // the WeChatToken setting of the site's Web.config
+        Array.Sort(signed, string.CompareOrdinal);
+        string signature = Convert.ToHexStringLower(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(string.Concat(signed))));
+        Assert.Equal("abc123", await Client().GetStringAsync(WeChat + $"interfaceTest.ashx?signature={signature}&timestamp=1700000000&nonce=nonce1&echostr=abc123"));
+        Assert.Equal("", await Client().GetStringAsync(WeChat + "interfaceTest.ashx?echoStr=abc123"));
         string message = "<xml><ToUserName><![CDATA[gh_gym]]></ToUserName><FromUserName><![CDATA[openid1]]></FromUserName><CreateTime>1</CreateTime><MsgType><![CDATA[text]]></MsgType><Content><![CDATA[你好]]></Content><MsgId>1</MsgId></xml>";
         string reply = await (await Client().PostAsync(WeChat + "interfaceTest.ashx", new StringContent(message))).Content.ReadAsStringAsync();
         Assert.Contains("<ToUserName><![CDATA[openid1]]></ToUserName><FromUserName><![CDATA[gh_gym]]></FromUserName>", reply);

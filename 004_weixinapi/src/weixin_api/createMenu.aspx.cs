@@ -47,7 +47,7 @@ namespace weixin_api
             }
             catch (Exception ex)
             {
-                string message = ex.Message;
+                Response.Write(ex.Message);
                 return string.Empty;
             }
         }

@@ -5,6 +5,7 @@ using System.Text;
 using Newtonsoft.Json;
 using weixin_api.Model;
 using System.Net;
+using Client.Common;
 
 namespace weixin_api
 {
@@ -51,12 +52,14 @@ namespace weixin_api
         }
 
         /// <summary>
-        /// 验证微信签名
+        /// 验证微信签名：Token、timestamp、nonce按字典序排序拼接后的SHA1须与signature一致
         /// </summary>
         private bool CheckSignature()
         {
-            //直接返回true就好
-            return true;
+            HttpRequest request = HttpContext.Current.Request;
+            string[] arr = { AppSettingsConfig.WeChatToken, request.QueryString["timestamp"], request.QueryString["nonce"] };
+            Array.Sort(arr, string.CompareOrdinal);
+            return Crypto.Hash_Sha1(string.Join("", arr), Encoding.UTF8).Equals(request.QueryString["signature"], StringComparison.OrdinalIgnoreCase);
         }
 
         private void Valid()
@@ -67,7 +70,7 @@ namespace weixin_api
             {
                 if (!string.IsNullOrEmpty(echoStr))
                 {
-                    HttpContext.Current.Response.Write(echoStr);
+                    HttpContext.Current.Response.Write(HttpUtility.HtmlEncode(echoStr));
                     HttpContext.Current.Response.End();
                 }
             }

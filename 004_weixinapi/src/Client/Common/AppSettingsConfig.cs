@@ -36,6 +36,17 @@ namespace Client.Common
         }
 
         /// <summary>
+        /// 微信公众平台服务器配置中填写的Token
+        /// </summary>
+        public static string WeChatToken
+        {
+            get
+            {
+                return ConfigurationManager.AppSettings["WeChatToken"].ToString();
+            }
+        }
+
+        /// <summary>
         /// 同步接口地址(api/Service/PostData)
         /// </summary>
         public static string SyncApi

@@ -15,7 +15,7 @@ namespace WelvaVia.Web
         {
             if (!string.IsNullOrEmpty(Request.QueryString["err"]))
             {
-                Label_err.Text = Request.QueryString["err"].ToString();
+                Label_err.Text = HttpUtility.HtmlEncode(Request.QueryString["err"].ToString());
             }
         }
 

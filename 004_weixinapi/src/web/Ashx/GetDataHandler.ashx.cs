@@ -86,13 +86,21 @@ namespace web.Ashx
             {
                 return CommonMethod.RepBack("error", "mxid为空");
             }
+            string msg = "";
+            ModelLoginList login = new BLLLoginList().GetCurrentModelLoginList(ref msg);
+            if (login == null)
+            {
+                return CommonMethod.RepBack("error", msg);
+            }
 
             DataTable dt = null;
             try
             {
-                string sql = "select hyyd.hyydid,hyyd.hybh,hyyd.kcmxid, wx_hyxx.hyxm ,isnull(wx_hyxx.mobileno,'') as  mobileno,isnull(hyyd.qdstate,8) as qdstate  from  wx_hyyd  as hyyd , wx_hyxx  where  wx_hyxx.hykh=hyyd.hybh  and  hyyd.kcmxid=@mxid  and hyyd.ydstate=1 and (hyyd.cancelstate<>1 or hyyd.cancelstate is null) ";
-                SqlParameter[] paras = { new SqlParameter("@mxid", SqlDbType.Int) };
+                string sql = "select hyyd.hyydid,hyyd.hybh,hyyd.kcmxid, wx_hyxx.hyxm ,isnull(wx_hyxx.mobileno,'') as  mobileno,isnull(hyyd.qdstate,8) as qdstate  from  wx_hyyd  as hyyd , wx_hyxx  where  wx_hyxx.hykh=hyyd.hybh  and  hyyd.kcmxid=@mxid  and hyyd.ydstate=1 and (hyyd.cancelstate<>1 or hyyd.cancelstate is null) and (@hidtype='jl' or hyyd.hybh=@hybh) ";
+                SqlParameter[] paras = { new SqlParameter("@mxid", SqlDbType.Int), new SqlParameter("@hidtype", SqlDbType.VarChar), new SqlParameter("@hybh", SqlDbType.VarChar) };
                 paras[0].Value = int.Parse(mxid);
+                paras[1].Value = login.HidType;
+                paras[2].Value = login.Hideuserbh;
                 dt = SqlHelper.ExecuteTable(sql, paras);
                 if (dt != null && dt.Rows.Count > 0)
                 {
@@ -355,17 +363,27 @@ namespace web.Ashx
             {
                 return CommonMethod.RepBack("error", " ydid为空");
             }
+            string msg = "";
+            ModelLoginList login = new BLLLoginList().GetCurrentModelLoginList(ref msg);
+            if (login == null)
+            {
+                return CommonMethod.RepBack("error", msg);
+            }
             string ex = "";
             SqlHelperHandle sqlhandle = new SqlHelperHandle();
             SqlConnection mycon = sqlhandle.RetConnection();
             string sql = "";
             try
             {
-                sql = "update wx_hyyd  set  cancelstate=0  where  hyydid=@hyydid ";
+                sql = "update wx_hyyd  set  cancelstate=0  where  hyydid=@hyydid and (@hidtype='jl' or hybh=@hybh) ";
                 SqlParameter[] paras2 = {
-                                           new SqlParameter("@hyydid", SqlDbType.Int) };
+                                           new SqlParameter("@hyydid", SqlDbType.Int),
+                                           new SqlParameter("@hidtype", SqlDbType.VarChar),
+                                           new SqlParameter("@hybh", SqlDbType.VarChar) };
 
                 paras2[0].Value = int.Parse(ydid);
+                paras2[1].Value = login.HidType;
+                paras2[2].Value = login.Hideuserbh;
                 sqlhandle.ExecuteNonQuery(mycon, sql, paras2);
             }
             catch (Exception ex1)
@@ -407,6 +425,12 @@ namespace web.Ashx
             {
                 return CommonMethod.RepBack("error", "kcmxid为空");
             }
+            string msg = "";
+            ModelLoginList login = new BLLLoginList().GetCurrentModelLoginList(ref msg);
+            if (login == null)
+            {
+                return CommonMethod.RepBack("error", msg);
+            }
 
             string ex = "";
             SqlHelperHandle sqlhandle = new SqlHelperHandle();
@@ -425,19 +449,23 @@ namespace web.Ashx
                 }
                 for (int i = 0; i < idlist.Length; i++)
                 {
-                    sql = "update wx_hyyd set qdrq=@qdrq ,czy=@czy,qdstate=@qdstate  where  hyydid=@id  and  kcmxid=@kcmxid ";
+                    sql = "update wx_hyyd set qdrq=@qdrq ,czy=@czy,qdstate=@qdstate  where  hyydid=@id  and  kcmxid=@kcmxid and (@hidtype='jl' or hybh=@hybh) ";
                     SqlParameter[] paras2 = {
                                            new SqlParameter("@id", SqlDbType.Int),
                                            new SqlParameter("@kcmxid", SqlDbType.Int),
                                            new SqlParameter("@qdrq",SqlDbType.VarChar),
                                            new SqlParameter("@czy",SqlDbType.VarChar),
-                                            new SqlParameter("@qdstate",SqlDbType.Int)};
+                                            new SqlParameter("@qdstate",SqlDbType.Int),
+                                           new SqlParameter("@hidtype", SqlDbType.VarChar),
+                                           new SqlParameter("@hybh", SqlDbType.VarChar)};
 
                     paras2[0].Value = int.Parse(idlist[i]);
                     paras2[1].Value = int.Parse(kcmxid);
                     paras2[2].Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    paras2[3].Value = "admin";
+                    paras2[3].Value = login.UserName;
                     paras2[4].Value = 0;
+                    paras2[5].Value = login.HidType;
+                    paras2[6].Value = login.Hideuserbh;
                     sqlhandle.ExecuteNonQuery(mycon, sql, paras2);
                 }
             }
@@ -471,7 +499,7 @@ namespace web.Ashx
         /// <returns></returns>
         public string GetMySubscribeList(HttpContext context)
         {
-            string memberbh = string.IsNullOrEmpty(context.Request["memberbh"]) ? "" : context.Request["memberbh"];
+            string memberbh = string.IsNullOrEmpty(context.Request["memberbh"]) ? "" : Crypto.Decrypt_AES(context.Request["memberbh"], key, System.Text.Encoding.UTF8);
             if (string.IsNullOrEmpty(memberbh))
             {
                 return CommonMethod.RepBack("error", "memberbh为空");
@@ -570,6 +598,12 @@ namespace web.Ashx
         /// <returns></returns>
         public string BookCourse(HttpContext context)
         {
+            string msg = "";
+            ModelLoginList login = new BLLLoginList().GetCurrentModelLoginList(ref msg);
+            if (login == null)
+            {
+                return CommonMethod.RepBack("error", msg);
+            }
             JObject dataObject = JObject.Parse(context.Request["courselists"]);
             SqlHelperHandle sqlhandle = new SqlHelperHandle();
             SqlConnection mycon = sqlhandle.RetConnection();
@@ -619,10 +653,10 @@ namespace web.Ashx
                                   };
                         paras[0].Value = item.id;
                         paras[1].Value = item.kcmxid;
-                        paras[2].Value = item.hybh;
+                        paras[2].Value = login.HidType == "jl" ? item.hybh : login.Hideuserbh;
                         paras[3].Value = item.hyxm;
                         paras[4].Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                        paras[5].Value = !string.IsNullOrEmpty(item.qdrq) ? DateTime.Parse(item.qdrq).ToString() : "";
+                        paras[5].Value = !string.IsNullOrEmpty(item.qdrq) ? DateTime.Parse(item.qdrq).ToString("yyyy-MM-dd HH:mm:ss") : "";
                         paras[6].Value = item.czy;
                         paras[7].Value = item.sjjlid;
                         paras[8].Value = item.bz;
