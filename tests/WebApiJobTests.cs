@@ -59,6 +59,8 @@ public class WebApiJobTests
         Assert.Contains(byCourse, r => r.GetProperty("ydid").GetInt32() == 301);
         JsonElement[] all = Rows(await Get($"Service/GetMemberSubscribe?kcm=All&kcjlmc={Q("王教练")}"), "msg");
         Assert.Contains(all, r => r.GetProperty("ydid").GetInt32() == 301);
+        // a query that fails (an empty kcm reaches SqlClient as a parameter without value) answers error, not an empty list
+        Assert.Equal("error", (await Get("Service/GetMemberSubscribe?kcm=&kcjlmc=")).GetProperty("result").GetString());
         JsonElement[] mine = Rows(await Get($"Service/GetMyKCList?memberbh=M001&kcjl={Q("王教练")}&kcmc={Q("瑜伽")}"), "msg");
         Assert.Contains(mine, r => r.GetProperty("id").GetInt32() == 301 && r.GetProperty("kcmxid").GetInt32() == kcmxid);
     }

@@ -12,7 +12,7 @@ namespace webapidal
         public static readonly string CONN_STRING = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;
 
         /// <summary>
-        /// 返回第一个结果表，查询失败时返回null
+        /// 返回第一个结果表，没有结果集时返回null，查询失败时抛出异常
         /// </summary>
         public static DataTable ExecuteTable(string strSql)
         {
@@ -20,7 +20,7 @@ namespace webapidal
         }
 
         /// <summary>
-        /// 参数化查询，返回第一个结果表，查询失败时返回null
+        /// 参数化查询，返回第一个结果表，没有结果集时返回null，查询失败时抛出异常
         /// </summary>
         public static DataTable ExecuteTable(string strSql, SqlParameter[] paras)
         {

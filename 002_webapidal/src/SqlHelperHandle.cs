@@ -23,9 +23,9 @@ namespace webapidal
             }
             catch
             {
-                // Failure to open is reported as null, not as an exception, so callers must check
-                // the result.
-                return null;
+                // Failure to open propagates with its cause; the unopened connection is released.
+                sqlCon.Dispose();
+                throw;
             }
             return sqlCon;
         }
@@ -40,7 +40,7 @@ namespace webapidal
             if (ds != null)
             {
                 // When the query succeeds but returns no result set, Tables is empty and indexing
-                // [0] throws, since that happens outside RetDataSet's catch.
+                // [0] throws.
                 return ds.Tables[0];
             }
             else
@@ -104,9 +104,10 @@ namespace webapidal
             }
             catch
             {
-                // Any failure, including SQL errors, comes back as null; the RetDataTable callers
-                // turn that into an empty table, so errors cannot be told apart from no rows.
-                return null;
+                // Any failure, including SQL errors, propagates to the caller, so an error is never
+                // taken for an empty result.
+                sqlcmd.Dispose();
+                throw;
             }
         }
 
@@ -145,7 +146,7 @@ namespace webapidal
                 foreach (SqlParameter sqlpara in paras)
                     sqlcmd.Parameters.Add(sqlpara);
             }
-            // Unlike RetDataSet, errors propagate here, so a caller inside sqltran can roll back.
+            // Errors propagate here too, so a caller inside sqltran can roll back.
             return sqlcmd.ExecuteNonQuery();
 
 
