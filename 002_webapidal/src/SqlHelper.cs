@@ -27,7 +27,7 @@ namespace webapidal
             using (SqlConnection sqlCon = new SqlConnection(CONN_STRING))
             {
                 DataSet ds = new SqlHelperHandle().RetDataSet(sqlCon, strSql, paras);
-                if (ds == null || ds.Tables.Count == 0)
+                if (ds.Tables.Count == 0)
                 {
                     return null;
                 }
