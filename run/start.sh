@@ -9,9 +9,9 @@ export MONO_IOMAP=all
 mkdir -p .run
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
 trap 'exit 130' INT TERM
-dotnet stubs/SqlServerStub/bin/Debug/net10.0/SqlServerStub.dll "${GYM_DB:-.run/gym.db}" --port 14330 --schema 002_webapidal/src/schema.sql &
+dotnet stubs/SqlServerStub/bin/Debug/net10.0/SqlServerStub.dll "${GYM_DB:-.run/gym.db}" --port 14330 --schema webapidal/src/schema.sql &
 dotnet stubs/WeChatStub/bin/Debug/net10.0/WeChatStub.dll 8082 &
-fastcgi-mono-server4 /applications=/:"$PWD/001_WebApi/src/WebApi" /socket=tcp:127.0.0.1:9080 &
-fastcgi-mono-server4 /applications=/:"$PWD/004_weixinapi/src/weixin_api" /socket=tcp:127.0.0.1:9081 &
+fastcgi-mono-server4 /applications=/:"$PWD/WebApi/src/WebApi" /socket=tcp:127.0.0.1:9080 &
+fastcgi-mono-server4 /applications=/:"$PWD/weixinapi/src/weixin_api" /socket=tcp:127.0.0.1:9081 &
 nginx -p "$PWD" -c run/nginx.conf &
 wait
