@@ -6,7 +6,7 @@ using static GymTests.Site;
 
 namespace GymTests;
 
-/// <summary>The rules and error paths that the jobs rest on.</summary>
+/// <summary>The rules and error paths that the sites rest on.</summary>
 public class RuleTests
 {
     [Fact]

@@ -5,8 +5,8 @@ using static GymTests.Site;
 
 namespace GymTests;
 
-/// <summary>Jobs 13 to 22: the WeChat site.</summary>
-public class WeChatJobTests
+/// <summary>The WeChat site.</summary>
+public class WeChatSiteTests
 {
     static async Task<string> Page(HttpClient client, string page) => await client.GetStringAsync(WeChat + page);
 

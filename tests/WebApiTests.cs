@@ -5,8 +5,8 @@ using static GymTests.Site;
 
 namespace GymTests;
 
-/// <summary>Jobs 1 to 12: the Web API that the desktop system calls.</summary>
-public class WebApiJobTests
+/// <summary>The Web API that the desktop system calls.</summary>
+public class WebApiTests
 {
     static async Task<HttpClient> WithToken()
     {
