@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Web;
 using System.Web.Http;
@@ -28,13 +29,13 @@ namespace WebApi.Controllers
             if (string.IsNullOrEmpty(staffId) || !int.TryParse(staffId, out userid))
             {
                 res = new ResultMsg();
-                res.StatusCode = 400;
+                res.StatusCode = (int)StatusCodeEnum.ParameterError;
                 res.Info = StatusCodeEnum.ParameterError.GetEnumText();
                 res.Data = "";
                 return JsonConvert.SerializeObject(res).toJson();
             }
-            Token tokenInfo = (Token)System.Web.HttpRuntime.Cache.Get(userid.ToString());
-            if ((Token)System.Web.HttpRuntime.Cache.Get(userid.ToString()) == null)
+            Token tokenInfo = (Token)HttpRuntime.Cache.Get(userid.ToString());
+            if (tokenInfo == null)
             {
                 tokenInfo = new Token();
                 tokenInfo.StaffId = userid;
@@ -75,7 +76,7 @@ namespace WebApi.Controllers
                 }
             }
             res = new ResultMsg();
-            res.StatusCode = 200;
+            res.StatusCode = (int)HttpStatusCode.OK;
             res.Info = "";
             res.Data = tokenInfo;
             return JsonConvert.SerializeObject(res).toJson();
@@ -288,24 +289,23 @@ namespace WebApi.Controllers
                 string oper = "";
                 string tablename = "";
                 string sInputValue = "";
-                JObject typeObj = dataObject;
-                if (typeObj["oper"] == null)
+                if (dataObject["oper"] == null)
                 {
                     LogHelper.Info("dataObject[\"oper\"]为null值", LogType.Overall);
                     return Json(new { });
                 }
-                oper = typeObj["oper"].ToString();
-                if (typeObj["tablename"] == null)
+                oper = dataObject["oper"].ToString();
+                if (dataObject["tablename"] == null)
                 {
                     LogHelper.Info("dataObject[\"tablename\"]为null值", LogType.Overall);
                     return Json(new { });
                 }
-                tablename = typeObj["tablename"].ToString();
+                tablename = dataObject["tablename"].ToString();
                 if (oper == "bookadd")
                 {
                     if (!string.IsNullOrEmpty(tablename) && tablename == "hyyd")
                     {
-                        sInputValue = typeObj["data_hyyd"].ToString();
+                        sInputValue = dataObject["data_hyyd"].ToString();
                         hyyds = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyyd>>(sInputValue);
                         foreach (weixin_api.Model.Hyyd item in hyyds)
                         {
@@ -413,7 +413,6 @@ namespace WebApi.Controllers
                 List<Hykcmx> hykcmxs = null;
                 List<Hyyd> hyyds = null;
                 List<Sjjl> sjjls = null;
-                List<Sjjl> sjjlDelIds = null;
                 List<Hyxx> hyxxs = null;
                 List<Ygxx> ygxxs = null;
                 List<PostHyyd> posthyyds = null;
@@ -421,26 +420,25 @@ namespace WebApi.Controllers
                 string tablename = "";
                 string oper = "";
                 string sInputValue = "";
-                string tableName = "";
-                JObject typeObj = value;
-                if (typeObj["oper"] == null)
+                string strDelSql = "";
+                if (value["oper"] == null)
                 {
                     LogHelper.Info("dataObject[\"oper\"]为null", LogType.Overall);
                     return Json(new { });
                 }
-                oper = typeObj["oper"].ToString();
+                oper = value["oper"].ToString();
 
                 if (string.IsNullOrEmpty(oper))
                 {
                     LogHelper.Info("oper为null值", LogType.Overall);
                     return Json(new { });
                 }
-                if (typeObj["tablename"] == null)
+                if (value["tablename"] == null)
                 {
                     LogHelper.Info("dataObject[\"tablename\"]为null", LogType.Overall);
                     return Json(new { });
                 }
-                tablename = typeObj["tablename"].ToString();
+                tablename = value["tablename"].ToString();
                 if (string.IsNullOrEmpty(tablename))
                 {
                     LogHelper.Info("tablename为null值", LogType.Overall);
@@ -459,18 +457,18 @@ namespace WebApi.Controllers
                             {
                                 if (tablenames[i] == "hykc")
                                 {
-                                    if (typeObj["data_hykc"] == null)
+                                    if (value["data_hykc"] == null)
                                     {
                                         return Json(new { result = "error", msg = "data_hykc为null" });
                                     }
-                                    sInputValue = typeObj["data_hykc"].ToString();
+                                    sInputValue = value["data_hykc"].ToString();
                                     hykcs = JsonConvert.DeserializeObject<List<weixin_api.Model.Hykc>>(sInputValue);
                                     foreach (weixin_api.Model.Hykc item in hykcs)
                                     {
-                                        tableName = "delete from wx_hykc  where  id=@id";
+                                        strDelSql = "delete from wx_hykc  where  id=@id";
                                         SqlParameter[] parasDel = { new SqlParameter("@id", SqlDbType.VarChar, 50) };
                                         parasDel[0].Value = item.id;
-                                        sqlHelper.ExecuteNonQuery(conn, tableName, parasDel);
+                                        sqlHelper.ExecuteNonQuery(conn, strDelSql, parasDel);
                                     }
                                     foreach (weixin_api.Model.Hykc item in hykcs)
                                     {
@@ -501,18 +499,18 @@ namespace WebApi.Controllers
 
                                 if (tablenames[i] == "hykcmx")
                                 {
-                                    if (typeObj["data_hykcmx"] == null)
+                                    if (value["data_hykcmx"] == null)
                                     {
                                         return Json(new { result = "error", msg = "data_hykcmx为null" });
                                     }
-                                    sInputValue = typeObj["data_hykcmx"].ToString();
+                                    sInputValue = value["data_hykcmx"].ToString();
                                     hykcmxs = JsonConvert.DeserializeObject<List<weixin_api.Model.Hykcmx>>(sInputValue);
                                     foreach (weixin_api.Model.Hykcmx item in hykcmxs)
                                     {
-                                        tableName = "delete from wx_hykcmx where kcid=@kcid ";
+                                        strDelSql = "delete from wx_hykcmx where kcid=@kcid ";
                                         SqlParameter[] parasDel = { new SqlParameter("@kcid", SqlDbType.VarChar, 50) };
                                         parasDel[0].Value = item.kcid;
-                                        sqlHelper.ExecuteNonQuery(conn, tableName, parasDel);
+                                        sqlHelper.ExecuteNonQuery(conn, strDelSql, parasDel);
                                     }
                                     foreach (weixin_api.Model.Hykcmx item in hykcmxs)
                                     {
@@ -551,11 +549,11 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "hykc")
                         {
-                            if (typeObj["id"] == null)
+                            if (value["id"] == null)
                             {
                                 return Json(new { result = "error", msg = "id为null" });
                             }
-                            string cId = typeObj["id"].ToString();
+                            string cId = value["id"].ToString();
                             strSql = string.Format("delete  from  wx_hykcmx  where  kcid=@kcid");
                             SqlParameter[] parasIds = { new SqlParameter("@kcid", SqlDbType.VarChar, 50) };
                             parasIds[0].Value = cId;
@@ -582,11 +580,11 @@ namespace WebApi.Controllers
                             {
                                 if (tablenames[i] == "sjjl")
                                 {
-                                    if (typeObj["data_sjjl"] == null)
+                                    if (value["data_sjjl"] == null)
                                     {
                                         return Json(new { result = "error", msg = "data_sjjl为null" });
                                     }
-                                    sInputValue = typeObj["data_sjjl"].ToString();
+                                    sInputValue = value["data_sjjl"].ToString();
                                     sjjls = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(sInputValue);
                                     foreach (weixin_api.Model.Sjjl item in sjjls)
                                     {
@@ -654,11 +652,11 @@ namespace WebApi.Controllers
                                 }
                                 if (tablenames[i] == "hyyd")
                                 {
-                                    if (typeObj["data_hyyd"] == null)
+                                    if (value["data_hyyd"] == null)
                                     {
                                         return Json(new { result = "error", msg = "data_hyyd为null" });
                                     }
-                                    sInputValue = typeObj["data_hyyd"].ToString();
+                                    sInputValue = value["data_hyyd"].ToString();
                                     hyyds = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyyd>>(sInputValue);
                                     foreach (weixin_api.Model.Hyyd item in hyyds)
                                     {
@@ -702,16 +700,16 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "hyyd")
                         {
-                            if (typeObj["oldid"] == null || typeObj["newid"] == null)
+                            if (value["oldid"] == null || value["newid"] == null)
                             {
                                 return Json(new { result = "error", msg = "id为null" });
                             }
-                            string oldid = typeObj["oldid"].ToString();
+                            string oldid = value["oldid"].ToString();
                             if (string.IsNullOrEmpty(oldid))
                             {
                                 oldid = "0";
                             }
-                            string newid = typeObj["newid"].ToString();
+                            string newid = value["newid"].ToString();
                             if (string.IsNullOrEmpty(newid))
                             {
                                 newid = "0";
@@ -731,11 +729,11 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "hyyd")
                         {
-                            if (typeObj["id"] == null)
+                            if (value["id"] == null)
                             {
                                 return Json(new { result = "error", msg = "id为null" });
                             }
-                            string cId = typeObj["id"].ToString();
+                            string cId = value["id"].ToString();
                             if (string.IsNullOrEmpty(cId))
                             {
                                 cId = "0";
@@ -758,12 +756,12 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "hyyd")
                         {
-                            if (typeObj["rq"] == null || typeObj["id"] == null)
+                            if (value["rq"] == null || value["id"] == null)
                             {
                                 return Json(new { result = "error", msg = "id为null" });
                             }
-                            string qdrq = typeObj["rq"].ToString();
-                            string id = typeObj["id"].ToString();
+                            string qdrq = value["rq"].ToString();
+                            string id = value["id"].ToString();
                             if (string.IsNullOrEmpty(id))
                             {
                                 id = "0";
@@ -784,18 +782,18 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "hyxx")
                         {
-                            if (typeObj["data_hyxx"] == null)
+                            if (value["data_hyxx"] == null)
                             {
                                 return Json(new { result = "error", msg = "data_hyxx为null" });
                             }
-                            sInputValue = typeObj["data_hyxx"].ToString();
+                            sInputValue = value["data_hyxx"].ToString();
                             hyxxs = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyxx>>(sInputValue);
                             foreach (weixin_api.Model.Hyxx item in hyxxs)
                             {
-                                tableName = "delete from wx_hyxx where hykh=@hykh";
+                                strDelSql = "delete from wx_hyxx where hykh=@hykh";
                                 SqlParameter[] parasDel = { new SqlParameter("@hykh", SqlDbType.VarChar, 50) };
                                 parasDel[0].Value = item.hykh;
-                                sqlHelper.ExecuteNonQuery(conn, tableName, parasDel);
+                                sqlHelper.ExecuteNonQuery(conn, strDelSql, parasDel);
                                 strSql = string.Format("INSERT INTO wx_hyxx (hykh,hyxm,hymm) VALUES (@hykh,@hyxm,@hymm) ");
                                 SqlParameter[] parasInsert = 
                         {
@@ -818,18 +816,18 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "sjjl")
                         {
-                            if (typeObj["data_sjjl"] == null)
+                            if (value["data_sjjl"] == null)
                             {
                                 return Json(new { result = "error", msg = "data_sjjl为null" });
                             }
-                            sInputValue = typeObj["data_sjjl"].ToString();
-                            sjjlDelIds = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(sInputValue);
-                            foreach (weixin_api.Model.Sjjl item in sjjlDelIds)
+                            sInputValue = value["data_sjjl"].ToString();
+                            sjjls = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(sInputValue);
+                            foreach (weixin_api.Model.Sjjl item in sjjls)
                             {
-                                tableName = "delete from wx_sjjl where id=@id";
+                                strDelSql = "delete from wx_sjjl where id=@id";
                                 SqlParameter[] parasDel = { new SqlParameter("@id", SqlDbType.Int) };
                                 parasDel[0].Value = item.id;
-                                sqlHelper.ExecuteNonQuery(conn, tableName, parasDel);
+                                sqlHelper.ExecuteNonQuery(conn, strDelSql, parasDel);
                                 strSql = string.Format("INSERT INTO  wx_sjjl (id, hykh, rq, dj, sl, sysl,jl,czy,zt,bz,xmmch,yxsj,jzfs,ssje,alipay,wxpay,payno,czk,xj,xyk,diy1,diy2,diy3,zdh,rq1,sksj) VALUES (@id, @hykh, @rq, @dj, @sl, @sysl,@jl,@czy,@zt,@bz,@xmmch,@yxsj,@jzfs,@ssje,@alipay,@wxpay,@payno,@czk,@xj,@xyk,@diy1,@diy2,@diy3,@zdh,@rq1,@sksj) ");
                                 SqlParameter[] parasInsert = 
                         {
@@ -899,18 +897,18 @@ namespace WebApi.Controllers
                     {
                         if (tablename == "ygxx")
                         {
-                            if (typeObj["data_ygxx"] == null)
+                            if (value["data_ygxx"] == null)
                             {
                                 return Json(new { result = "error", msg = "data_ygxx为null" });
                             }
-                            sInputValue = typeObj["data_ygxx"].ToString();
+                            sInputValue = value["data_ygxx"].ToString();
                             ygxxs = JsonConvert.DeserializeObject<List<weixin_api.Model.Ygxx>>(sInputValue);
                             foreach (weixin_api.Model.Ygxx item in ygxxs)
                             {
-                                tableName = "delete from wx_ygxx where bh=@bh";
+                                strDelSql = "delete from wx_ygxx where bh=@bh";
                                 SqlParameter[] parasDel = { new SqlParameter("@bh", SqlDbType.VarChar, 50) };
                                 parasDel[0].Value = item.bh;
-                                sqlHelper.ExecuteNonQuery(conn, tableName, parasDel);
+                                sqlHelper.ExecuteNonQuery(conn, strDelSql, parasDel);
                                 strSql = string.Format("INSERT INTO  wx_ygxx (bh,mm,ygmc,zt) VALUES (@bh,@mm,@ygmc,@zt) ");
 
                                 SqlParameter[] parasInsert = 
@@ -932,12 +930,12 @@ namespace WebApi.Controllers
                 else if (oper == "posthyyd")
                 {
 
-                    if (typeObj["data_hyyd"] == null)
+                    if (value["data_hyyd"] == null)
                     {
                         return Json(new { result = "error", msg = "hyyd为null" });
 
                     }
-                    sInputValue = typeObj["data_hyyd"].ToString();
+                    sInputValue = value["data_hyyd"].ToString();
                     posthyyds = JsonConvert.DeserializeObject<List<weixin_api.Model.PostHyyd>>(sInputValue);
                     foreach (weixin_api.Model.PostHyyd item in posthyyds)
                     {
@@ -967,8 +965,8 @@ namespace WebApi.Controllers
                 {
 
                     string jsonHyyd = "";
-                    tableName = string.Format("select *  from   wx_hyyd  where  state=0");
-                    DataTable hydt = SqlHelper.ExecuteTable(tableName);
+                    strSql = string.Format("select *  from   wx_hyyd  where  state=0");
+                    DataTable hydt = SqlHelper.ExecuteTable(strSql);
 
                     if (hydt != null && hydt.Rows.Count > 0)
                     {
