@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Web;
-using System.Web.UI;
-using System.Data;
 using System.Data.SqlClient;
-using System.Net.NetworkInformation;
 using System.Net.Http;
 using System.Web.Http;//必须引用
 using System.Web.Http.Cors;
-using Newtonsoft;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using webapidal;
@@ -31,7 +27,6 @@ namespace WebApi.Controllers
         [HttpGet]
         public IHttpActionResult GetAllProducts(string memberid)
         {
-            var re = products.ToList();
             return Json<object>(new
             {
                 status = "ok",
@@ -194,24 +189,23 @@ namespace WebApi.Controllers
             
 
             string errMsg = "";
-            SqlHelperHandle qhsqlconn = new SqlHelperHandle();
-            SqlConnection con = qhsqlconn.RetConnection();
+            SqlHelperHandle sqlHelper = new SqlHelperHandle();
+            SqlConnection con = sqlHelper.RetConnection();
             try
             {
-                string sql2 = "";
-                sql2 = "update wx_hyyd set qdrq=@qdrq ,czy=@czy  where  id=@id and  kcmxid=@kcmxid ";
-                SqlParameter[] parameters2 ={
+                string sql = "update wx_hyyd set qdrq=@qdrq ,czy=@czy  where  id=@id and  kcmxid=@kcmxid ";
+                SqlParameter[] parameters ={
                             new SqlParameter("@id", SqlDbType.Int),
                             new SqlParameter("@kcmxid", SqlDbType.Int),
                             new SqlParameter("@qdrq", SqlDbType.VarChar),
                             new SqlParameter("@czy", SqlDbType.VarChar)
                     };
-                parameters2[0].Value = int.Parse(ydid);
-                parameters2[1].Value = int.Parse(kcmxid);
-                parameters2[2].Value = qdrq; 
-                parameters2[3].Value = hybh; 
+                parameters[0].Value = int.Parse(ydid);
+                parameters[1].Value = int.Parse(kcmxid);
+                parameters[2].Value = qdrq; 
+                parameters[3].Value = hybh; 
             
-                qhsqlconn.ExecuteNonQuery(con, sql2, parameters2);
+                sqlHelper.ExecuteNonQuery(con, sql, parameters);
             }
             catch (Exception ex)
             {
@@ -304,8 +298,8 @@ namespace WebApi.Controllers
             JObject jo = JObject.Parse(courselists);
 
             //存取数据库
-            SqlHelperHandle qhsqlconn = new SqlHelperHandle();
-            SqlConnection con = qhsqlconn.RetConnection();
+            SqlHelperHandle sqlHelper = new SqlHelperHandle();
+            SqlConnection con = sqlHelper.RetConnection();
 
             if (jo == null)
             {
@@ -318,30 +312,29 @@ namespace WebApi.Controllers
             string resultrt = "";//返回结果            
             try
             {
-                List<weixin_api.Model.Hyyd> myreslist1 = null;
+                List<weixin_api.Model.Hyyd> hyyds = null;
                  string sql = "";
                 string oper = "";
                 string tablename = "";
                 string data_hyyd = "";
                 //操作类型
-                var jop = jo;
-                oper = jop["oper"].ToString();
-                tablename = jop["tablename"].ToString();
+                oper = jo["oper"].ToString();
+                tablename = jo["tablename"].ToString();
                 if (oper == "bookadd")//课程预约
                 {
                     if (!String.IsNullOrEmpty(tablename))
                     {
                         if (tablename == "hyyd")
                         {
-                            data_hyyd = jop["data_hyyd"].ToString();
-                            myreslist1 = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyyd>>(data_hyyd);                           
+                            data_hyyd = jo["data_hyyd"].ToString();
+                            hyyds = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyyd>>(data_hyyd);                           
 
-                            foreach (weixin_api.Model.Hyyd mymodel2 in myreslist1)
+                            foreach (weixin_api.Model.Hyyd item in hyyds)
                             {
 
                                 sql = string.Format("INSERT INTO wx_hyyd (id, kcmxid, hybh, hyxm, ydrq, qdrq, czy, sjjlid,bz,state) VALUES (@id, @kcmxid, @hybh, @hyxm, @ydrq, @qdrq, @czy, @sjjlid,@bz,@state) ");
 
-                                SqlParameter[] parameters28 ={
+                                SqlParameter[] parameters ={
                                         new SqlParameter("@id", SqlDbType.Int),
                                         new SqlParameter("@kcmxid", SqlDbType.Int),
                                         new SqlParameter("@hybh", SqlDbType.VarChar,200),
@@ -354,17 +347,17 @@ namespace WebApi.Controllers
                                         new SqlParameter("@state", SqlDbType.Int)
                                        
                                 };
-                                parameters28[0].Value = mymodel2.id;
-                                parameters28[1].Value = mymodel2.kcmxid;
-                                parameters28[2].Value = mymodel2.hybh;
-                                parameters28[3].Value = mymodel2.hyxm;
-                                parameters28[4].Value = mymodel2.ydrq;
-                                parameters28[5].Value = mymodel2.qdrq;
-                                parameters28[6].Value = mymodel2.czy;
-                                parameters28[7].Value = mymodel2.sjjlid;
-                                parameters28[8].Value = mymodel2.bz;
-                                parameters28[9].Value = mymodel2.state;                               
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters28);
+                                parameters[0].Value = item.id;
+                                parameters[1].Value = item.kcmxid;
+                                parameters[2].Value = item.hybh;
+                                parameters[3].Value = item.hyxm;
+                                parameters[4].Value = item.ydrq;
+                                parameters[5].Value = item.qdrq;
+                                parameters[6].Value = item.czy;
+                                parameters[7].Value = item.sjjlid;
+                                parameters[8].Value = item.bz;
+                                parameters[9].Value = item.state;                               
+                                sqlHelper.ExecuteNonQuery(con, sql, parameters);
                             }
                             sql = string.Format("select *  from   wx_hyyd  where  state=0");
                             DataTable dt = SqlHelper.ExecuteTable(sql);
@@ -437,20 +430,20 @@ namespace WebApi.Controllers
             try
             {
                 string sql = " select mx.id, kc.kcjl,kc.kcmch, mx.rq, convert(char(8),mx.kssj,108) as kssj,convert(char(8),mx.jssj,108) as jssj  from wx_hykcmx as mx   inner join wx_hykc as kc  on mx.kcid = kc.id where kc.kcjl = @kcjl  and  kc.kcmch = @kcmch and mx.rs > (select COUNT(*) as ydrs  from wx_hyyd where sjjlid = @sjjlid  and hybh = @hybh)  and mx.rq<>convert(varchar(10),GETDATE(),120)  and GETDATE()<=DATEADD(mi,-mx.tq,mx.kssj)  and mx.id not in (select kcmxid  from  wx_hyyd where hybh=@hybh) ";
-                SqlParameter[] parameters28 ={
+                SqlParameter[] parameters ={
                             new SqlParameter("@kcjl", SqlDbType.VarChar),
                             new SqlParameter("@kcmch", SqlDbType.VarChar),
                             new SqlParameter("@sjjlid", SqlDbType.VarChar),
                             new SqlParameter("@hybh", SqlDbType.VarChar)
                     };
-                parameters28[0].Value = kcjl;
-                parameters28[1].Value = kcmch;
-                parameters28[2].Value = sjjlid;
-                parameters28[3].Value = hybh;
+                parameters[0].Value = kcjl;
+                parameters[1].Value = kcmch;
+                parameters[2].Value = sjjlid;
+                parameters[3].Value = hybh;
 
 
 
-                dt = SqlHelper.ExecuteTable(sql, parameters28);
+                dt = SqlHelper.ExecuteTable(sql, parameters);
                 if (dt != null && dt.Rows.Count>0)
                 {
                     return Json<object>(new
@@ -490,8 +483,8 @@ namespace WebApi.Controllers
         public IHttpActionResult Post([FromBody]JObject value)
         {
             //存取数据库
-            SqlHelperHandle qhsqlconn = new SqlHelperHandle();
-            SqlConnection con = qhsqlconn.RetConnection();
+            SqlHelperHandle sqlHelper = new SqlHelperHandle();
+            SqlConnection con = sqlHelper.RetConnection();
 
             if (value == null)
             {
@@ -504,16 +497,13 @@ namespace WebApi.Controllers
             try
             {
 
-                string resultrt = "";//返回结果
-          
-                List<weixin_api.Model.Hykc> myreslist = null;
-                 List<weixin_api.Model.Hykcmx> myreslist0 = null;
-                 List<weixin_api.Model.Hyyd> myreslist1 = null;
-                 List<weixin_api.Model.Sjjl> myreslist2 = null;
-                 List<weixin_api.Model.Sjjl> myreslist3 = null;
-                 List<weixin_api.Model.Hyxx> myreslist4 = null;
-                 List<weixin_api.Model.Ygxx> myreslist5 = null;
-                 List<weixin_api.Model.PostHyyd> myreslist6 = null;
+                List<weixin_api.Model.Hykc> hykcs = null;
+                 List<weixin_api.Model.Hykcmx> hykcmxs = null;
+                 List<weixin_api.Model.Hyyd> hyyds = null;
+                 List<weixin_api.Model.Sjjl> sjjls = null;
+                 List<weixin_api.Model.Hyxx> hyxxs = null;
+                 List<weixin_api.Model.Ygxx> ygxxs = null;
+                 List<weixin_api.Model.PostHyyd> posthyyds = null;
                 string sql = "";
                 string oper = "";
                 string tablename = "";
@@ -523,12 +513,10 @@ namespace WebApi.Controllers
                 string data_hyyd = "";
                 string data_hyxx = "";
                 string data_ygxx = "";
-               JObject model = null;
 
                 //操作类型               
-                    model = value;
-                    oper = model["oper"].ToString();
-                    tablename = model["tablename"].ToString();
+                    oper = value["oper"].ToString();
+                    tablename = value["tablename"].ToString();
 
                     if (oper == "classadd")//课程增加或修改
                     {
@@ -542,17 +530,17 @@ namespace WebApi.Controllers
                                 {
                                     if (tablenames[i] == "hykc")
                                     {
-                                        data_hykc = model["data_hykc"].ToString();
-                                        myreslist = JsonConvert.DeserializeObject<List<weixin_api.Model.Hykc>>(data_hykc);
+                                        data_hykc = value["data_hykc"].ToString();
+                                        hykcs = JsonConvert.DeserializeObject<List<weixin_api.Model.Hykc>>(data_hykc);
 
-                                        foreach (weixin_api.Model.Hykc mymodel in myreslist)
+                                        foreach (weixin_api.Model.Hykc item in hykcs)
                                         {
                                             sql = "delete from wx_hykc  where  id=@id";
-                                            qhsqlconn.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@id", (object)mymodel.id ?? DBNull.Value) });
+                                            sqlHelper.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@id", (object)item.id ?? DBNull.Value) });
 
                                             sql = string.Format("INSERT INTO wx_hykc (id, mch, kcmch, kcjl, rq, ksrq, jsrq, bz) VALUES (@id, @mch, @kcmch, @kcjl, @rq, @ksrq, @jsrq, @bz) ");
 
-                                            SqlParameter[] parameters17 ={
+                                            SqlParameter[] parameters ={
                                                 new SqlParameter("@id", SqlDbType.VarChar,50),
                                                 new SqlParameter("@mch", SqlDbType.VarChar,200),
                                                 new SqlParameter("@kcmch", SqlDbType.VarChar,200),
@@ -562,32 +550,32 @@ namespace WebApi.Controllers
                                                 new SqlParameter("@jsrq", SqlDbType.VarChar,200),
                                                 new SqlParameter("@bz", SqlDbType.VarChar,200)        
                                          };
-                                            parameters17[0].Value = mymodel.id;
-                                            parameters17[1].Value = mymodel.mch;
-                                            parameters17[2].Value = mymodel.kcmch;
-                                            parameters17[3].Value = mymodel.kcjl;
-                                            parameters17[4].Value = mymodel.rq;
-                                            parameters17[5].Value = mymodel.ksrq;
-                                            parameters17[6].Value = mymodel.jsrq;
-                                            parameters17[7].Value = mymodel.bz;                             
-                                            qhsqlconn.ExecuteNonQuery(con, sql, parameters17);
+                                            parameters[0].Value = item.id;
+                                            parameters[1].Value = item.mch;
+                                            parameters[2].Value = item.kcmch;
+                                            parameters[3].Value = item.kcjl;
+                                            parameters[4].Value = item.rq;
+                                            parameters[5].Value = item.ksrq;
+                                            parameters[6].Value = item.jsrq;
+                                            parameters[7].Value = item.bz;                             
+                                            sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                         }
                                     }
                                     if (tablenames[i] == "hykcmx")
                                     {
-                                        data_hykcmx = model["data_hykcmx"].ToString();
-                                        myreslist0 = JsonConvert.DeserializeObject<List<weixin_api.Model.Hykcmx>>(data_hykcmx);
+                                        data_hykcmx = value["data_hykcmx"].ToString();
+                                        hykcmxs = JsonConvert.DeserializeObject<List<weixin_api.Model.Hykcmx>>(data_hykcmx);
 
-                                        foreach (weixin_api.Model.Hykcmx mymodel0 in myreslist0)
+                                        foreach (weixin_api.Model.Hykcmx item in hykcmxs)
                                         {
                                             sql = "delete from wx_hykcmx where kcid=@kcid ";
-                                            qhsqlconn.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@kcid", (object)mymodel0.kcid ?? DBNull.Value) });
+                                            sqlHelper.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@kcid", (object)item.kcid ?? DBNull.Value) });
                                         }
-                                        foreach (weixin_api.Model.Hykcmx mymodel0 in myreslist0)
+                                        foreach (weixin_api.Model.Hykcmx item in hykcmxs)
                                         {
                                             sql = string.Format("INSERT INTO wx_hykcmx (kcid, xh, rq, kssj, jssj, rs, tq, bz) VALUES (@kcid, @xh, @rq, @kssj, @jssj, @rs, @tq, @bz) ");
 
-                                            SqlParameter[] parameters18 ={
+                                            SqlParameter[] parameters ={
                                                 new SqlParameter("@kcid", SqlDbType.VarChar,50),
                                                 new SqlParameter("@xh", SqlDbType.Int),
                                                 new SqlParameter("@rq", SqlDbType.VarChar,200),
@@ -597,15 +585,15 @@ namespace WebApi.Controllers
                                                 new SqlParameter("@tq", SqlDbType.Int),                             
                                                  new SqlParameter("@bz", SqlDbType.VarChar,200)               
                                          };
-                                            parameters18[0].Value = mymodel0.kcid;
-                                            parameters18[1].Value = mymodel0.xh;
-                                            parameters18[2].Value = mymodel0.rq;
-                                            parameters18[3].Value = mymodel0.kssj;
-                                            parameters18[4].Value = mymodel0.jssj;
-                                            parameters18[5].Value = mymodel0.rs;
-                                            parameters18[6].Value = mymodel0.tq;
-                                            parameters18[7].Value = mymodel0.bz;                               
-                                            qhsqlconn.ExecuteNonQuery(con, sql, parameters18);
+                                            parameters[0].Value = item.kcid;
+                                            parameters[1].Value = item.xh;
+                                            parameters[2].Value = item.rq;
+                                            parameters[3].Value = item.kssj;
+                                            parameters[4].Value = item.jssj;
+                                            parameters[5].Value = item.rs;
+                                            parameters[6].Value = item.tq;
+                                            parameters[7].Value = item.bz;                               
+                                            sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                         }
                                     }
                                 }
@@ -618,29 +606,29 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "hykc")
                             {
-                                string signid = model["id"].ToString();
+                                string kcid = value["id"].ToString();
 
                                 sql = string.Format("delete  from  wx_hykcmx  where  kcid=@kcid");
 
-                                SqlParameter[] parameters27 =
+                                SqlParameter[] parametersKcmx =
 						        {
 					                    new SqlParameter("@kcid", SqlDbType.VarChar,50),
 				                 };
 
-                                parameters27[0].Value = signid;
+                                parametersKcmx[0].Value = kcid;
 
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters27);
+                                sqlHelper.ExecuteNonQuery(con, sql, parametersKcmx);
 
                                 sql = string.Format("delete  from  wx_hykc  where  id=@id");
 
-                                SqlParameter[] parameters0 =
+                                SqlParameter[] parametersKc =
 						        {
 					                    new SqlParameter("@id", SqlDbType.VarChar,50),
 				                 };
 
-                                parameters0[0].Value = signid;
+                                parametersKc[0].Value = kcid;
 
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters0);
+                                sqlHelper.ExecuteNonQuery(con, sql, parametersKc);
                             }
                         }
                     }
@@ -657,15 +645,15 @@ namespace WebApi.Controllers
                                 {
                                     if (tablenames[i] == "sjjl")
                                     {
-                                        data_sjjl = model["data_sjjl"].ToString();
-                                        myreslist2 = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(data_sjjl);
+                                        data_sjjl = value["data_sjjl"].ToString();
+                                        sjjls = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(data_sjjl);
 
-                                        foreach (weixin_api.Model.Sjjl mymodel2 in myreslist2)
+                                        foreach (weixin_api.Model.Sjjl item in sjjls)
                                         {                                            
 
                                             sql = string.Format("INSERT INTO  wx_sjjl (id, hykh, rq, dj, sl, sysl,jl,czy,zt,bz,xmmch,yxsj,jzfs,ssje,alipay,wxpay,payno,czk,xj,xyk,diy1,diy2,diy3,zdh,rq1,sksj) VALUES (@id, @hykh, @rq, @dj, @sl, @sysl,@jl,@czy,@zt,@bz,@xmmch,@yxsj,@jzfs,@ssje,@alipay,@wxpay,@payno,@czk,@xj,@xyk,@diy1,@diy2,@diy3,@zdh,@rq1,@sksj) ");
 
-                                            SqlParameter[] parameters24 ={
+                                            SqlParameter[] parameters ={
                                         new SqlParameter("@id", SqlDbType.Int),
                                         new SqlParameter("@hykh", SqlDbType.VarChar,50),
                                         new SqlParameter("@rq", SqlDbType.VarChar,50),
@@ -693,46 +681,46 @@ namespace WebApi.Controllers
                                         new SqlParameter("@rq1", SqlDbType.VarChar,50),
                                         new SqlParameter("@sksj", SqlDbType.VarChar,100)
                                     };
-                                            parameters24[0].Value = mymodel2.id;
-                                            parameters24[1].Value = mymodel2.hykh;
-                                            parameters24[2].Value = mymodel2.rq;
-                                            parameters24[3].Value = mymodel2.dj;
-                                            parameters24[4].Value = mymodel2.sl;
-                                            parameters24[5].Value = mymodel2.sysl;
-                                            parameters24[6].Value = mymodel2.jl;
-                                            parameters24[7].Value = mymodel2.czy;
-                                            parameters24[8].Value = mymodel2.zt;
-                                            parameters24[9].Value = mymodel2.bz;
-                                            parameters24[10].Value = mymodel2.xmmch;
-                                            parameters24[11].Value = mymodel2.yxsj;
-                                            parameters24[12].Value = mymodel2.jzfs;
-                                            parameters24[13].Value = mymodel2.ssje;
-                                            parameters24[14].Value = mymodel2.alipay;
-                                            parameters24[15].Value = mymodel2.wxpay;
-                                            parameters24[16].Value = mymodel2.payno;
-                                            parameters24[17].Value = mymodel2.czk;
-                                            parameters24[18].Value = mymodel2.xj;
-                                            parameters24[19].Value = mymodel2.xyk;
-                                            parameters24[20].Value = mymodel2.diy1;
-                                            parameters24[21].Value = mymodel2.diy2;
-                                            parameters24[22].Value = mymodel2.diy3;
-                                            parameters24[23].Value = mymodel2.zdh;
-                                            parameters24[24].Value = mymodel2.rq1;
-                                            parameters24[25].Value = mymodel2.sksj;
-                                            qhsqlconn.ExecuteNonQuery(con, sql, parameters24);
+                                            parameters[0].Value = item.id;
+                                            parameters[1].Value = item.hykh;
+                                            parameters[2].Value = item.rq;
+                                            parameters[3].Value = item.dj;
+                                            parameters[4].Value = item.sl;
+                                            parameters[5].Value = item.sysl;
+                                            parameters[6].Value = item.jl;
+                                            parameters[7].Value = item.czy;
+                                            parameters[8].Value = item.zt;
+                                            parameters[9].Value = item.bz;
+                                            parameters[10].Value = item.xmmch;
+                                            parameters[11].Value = item.yxsj;
+                                            parameters[12].Value = item.jzfs;
+                                            parameters[13].Value = item.ssje;
+                                            parameters[14].Value = item.alipay;
+                                            parameters[15].Value = item.wxpay;
+                                            parameters[16].Value = item.payno;
+                                            parameters[17].Value = item.czk;
+                                            parameters[18].Value = item.xj;
+                                            parameters[19].Value = item.xyk;
+                                            parameters[20].Value = item.diy1;
+                                            parameters[21].Value = item.diy2;
+                                            parameters[22].Value = item.diy3;
+                                            parameters[23].Value = item.zdh;
+                                            parameters[24].Value = item.rq1;
+                                            parameters[25].Value = item.sksj;
+                                            sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                         }
                                     }
                                     if (tablenames[i] == "hyyd")
                                     {
-                                        data_hyyd = model["data_hyyd"].ToString();
-                                        myreslist1 = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyyd>>(data_hyyd);                                        
+                                        data_hyyd = value["data_hyyd"].ToString();
+                                        hyyds = JsonConvert.DeserializeObject<List<weixin_api.Model.Hyyd>>(data_hyyd);                                        
 
-                                        foreach (weixin_api.Model.Hyyd mymodel2 in myreslist1)
+                                        foreach (weixin_api.Model.Hyyd item in hyyds)
                                         {
 
                                             sql = string.Format("INSERT INTO wx_hyyd (id, kcmxid, hybh, hyxm, ydrq, qdrq, czy, sjjlid,bz,state) VALUES (@id, @kcmxid, @hybh, @hyxm, @ydrq, @qdrq, @czy, @sjjlid,@bz,@state) ");
 
-                                            SqlParameter[] parameters28 ={
+                                            SqlParameter[] parameters ={
                                         new SqlParameter("@id", SqlDbType.Int),
                                         new SqlParameter("@kcmxid", SqlDbType.Int),
                                         new SqlParameter("@hybh", SqlDbType.VarChar,200),
@@ -745,17 +733,17 @@ namespace WebApi.Controllers
                                         new SqlParameter("@state", SqlDbType.Int)
                                        
                                     };
-                                            parameters28[0].Value = mymodel2.id;
-                                            parameters28[1].Value = mymodel2.kcmxid;
-                                            parameters28[2].Value = mymodel2.hybh;
-                                            parameters28[3].Value = mymodel2.hyxm;
-                                            parameters28[4].Value = mymodel2.ydrq;
-                                            parameters28[5].Value = mymodel2.qdrq;
-                                            parameters28[6].Value = mymodel2.czy;
-                                            parameters28[7].Value = mymodel2.sjjlid;
-                                            parameters28[8].Value = mymodel2.bz;
-                                            parameters28[9].Value = mymodel2.state;                                            
-                                            qhsqlconn.ExecuteNonQuery(con, sql, parameters28);
+                                            parameters[0].Value = item.id;
+                                            parameters[1].Value = item.kcmxid;
+                                            parameters[2].Value = item.hybh;
+                                            parameters[3].Value = item.hyxm;
+                                            parameters[4].Value = item.ydrq;
+                                            parameters[5].Value = item.qdrq;
+                                            parameters[6].Value = item.czy;
+                                            parameters[7].Value = item.sjjlid;
+                                            parameters[8].Value = item.bz;
+                                            parameters[9].Value = item.state;                                            
+                                            sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                         }
                                     }
                                 }
@@ -771,27 +759,27 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "hyyd")
                             {
-                                string oldid = model["oldid"].ToString();
+                                string oldid = value["oldid"].ToString();
                                 if (String.IsNullOrEmpty(oldid))
                                 {
                                     oldid = "0";
                                 }
 
-                                string newid = model["newid"].ToString();
+                                string newid = value["newid"].ToString();
                                 if (String.IsNullOrEmpty(newid))
                                 {
                                     newid = "0";
                                 }
 
                                 sql = string.Format("UPDATE  wx_hyyd  set id=@newid  where id=@oldid");
-                                SqlParameter[] parameters48 =
+                                SqlParameter[] parameters =
 						                {
 					                new SqlParameter("@newid", SqlDbType.Int),
                                      new SqlParameter("@oldid", SqlDbType.Int),
 				                 };
-                                parameters48[0].Value = int.Parse(newid);
-                                parameters48[1].Value = int.Parse(oldid);
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters48);
+                                parameters[0].Value = int.Parse(newid);
+                                parameters[1].Value = int.Parse(oldid);
+                                sqlHelper.ExecuteNonQuery(con, sql, parameters);
 
                             }
                         }
@@ -803,33 +791,33 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "hyyd")
                             {
-                                string signid = model["id"].ToString();
-                                if (String.IsNullOrEmpty(signid))
+                                string id = value["id"].ToString();
+                                if (String.IsNullOrEmpty(id))
                                 {
-                                    signid = "0";
+                                    id = "0";
                                 }
-                                int sjjlid = int.Parse(signid);
+                                int sjjlid = int.Parse(id);
                                 sql = string.Format("delete  from  wx_hyyd  where  sjjlid=@sjjlid");
 
-                                SqlParameter[] parameters33 =
+                                SqlParameter[] parametersHyyd =
 						        {
 					                    new SqlParameter("@sjjlid", SqlDbType.Int),
 				                 };
 
-                                parameters33[0].Value = sjjlid;
+                                parametersHyyd[0].Value = sjjlid;
 
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters33);
+                                sqlHelper.ExecuteNonQuery(con, sql, parametersHyyd);
 
                                 sql = string.Format("delete  from  wx_sjjl  where  id=@id");
 
-                                SqlParameter[] parameters34 =
+                                SqlParameter[] parametersSjjl =
 						        {
 					                    new SqlParameter("@id", SqlDbType.Int),
 				                 };
 
-                                parameters34[0].Value = sjjlid;
+                                parametersSjjl[0].Value = sjjlid;
 
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters34);
+                                sqlHelper.ExecuteNonQuery(con, sql, parametersSjjl);
 
                             }
                         }
@@ -842,26 +830,26 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "hyyd")
                             {
-                                string rq = model["rq"].ToString();                                
-                                string signid = model["id"].ToString();
-                                if (String.IsNullOrEmpty(signid))
+                                string rq = value["rq"].ToString();                                
+                                string id = value["id"].ToString();
+                                if (String.IsNullOrEmpty(id))
                                 {
-                                    signid = "0";
+                                    id = "0";
                                 }
 
                                 sql = string.Format("UPDATE  wx_hyyd  set qdrq=@qdrq  where id=@id");
 
-                                SqlParameter[] parameters36 =
+                                SqlParameter[] parameters =
 						        {
 					                new SqlParameter("@qdrq", SqlDbType.VarChar,200),
                                     new SqlParameter("@id", SqlDbType.Int)
 				                 };
 
-                                parameters36[0].Value = rq;
-                                parameters36[1].Value = int.Parse(signid);
+                                parameters[0].Value = rq;
+                                parameters[1].Value = int.Parse(id);
                                
 
-                                qhsqlconn.ExecuteNonQuery(con, sql, parameters36);
+                                sqlHelper.ExecuteNonQuery(con, sql, parameters);
 
                             }
                         }
@@ -873,25 +861,25 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "hyxx")
                             {
-                                data_hyxx = model["data_hyxx"].ToString();
-                                myreslist4= JsonConvert.DeserializeObject<List<weixin_api.Model.Hyxx>>(data_hyxx);
+                                data_hyxx = value["data_hyxx"].ToString();
+                                hyxxs= JsonConvert.DeserializeObject<List<weixin_api.Model.Hyxx>>(data_hyxx);
 
-                                foreach (weixin_api.Model.Hyxx mymodel4 in myreslist4)
+                                foreach (weixin_api.Model.Hyxx item in hyxxs)
                                 {
                                     sql = "delete from wx_hyxx where hykh=@hykh";
-                                    qhsqlconn.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@hykh", (object)mymodel4.hykh ?? DBNull.Value) });
+                                    sqlHelper.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@hykh", (object)item.hykh ?? DBNull.Value) });
 
                                     sql = string.Format("INSERT INTO wx_hyxx (hykh,hyxm,hymm) VALUES (@hykh,@hyxm,@hymm) ");
 
-                                    SqlParameter[] parameters49 ={
+                                    SqlParameter[] parameters ={
                                         new SqlParameter("@hykh", SqlDbType.VarChar,50),
                                         new SqlParameter("@hyxm", SqlDbType.VarChar,50),
                                         new SqlParameter("@hymm", SqlDbType.VarChar,50)
                                      };
-                                    parameters49[0].Value = mymodel4.hykh;
-                                    parameters49[1].Value = mymodel4.hyxm;
-                                    parameters49[2].Value = mymodel4.mm;
-                                    qhsqlconn.ExecuteNonQuery(con, sql, parameters49);
+                                    parameters[0].Value = item.hykh;
+                                    parameters[1].Value = item.hyxm;
+                                    parameters[2].Value = item.mm;
+                                    sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                 }
                             }
                         }
@@ -904,17 +892,17 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "sjjl")
                             {
-                                data_sjjl = model["data_sjjl"].ToString();
-                                myreslist3 = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(data_sjjl);
+                                data_sjjl = value["data_sjjl"].ToString();
+                                sjjls = JsonConvert.DeserializeObject<List<weixin_api.Model.Sjjl>>(data_sjjl);
 
-                                foreach (weixin_api.Model.Sjjl mymodel3 in myreslist3)
+                                foreach (weixin_api.Model.Sjjl item in sjjls)
                                 {
                                     sql = "delete from wx_sjjl where id=@id";
-                                    qhsqlconn.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@id", (object)mymodel3.id ?? DBNull.Value) });
+                                    sqlHelper.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@id", (object)item.id ?? DBNull.Value) });
 
                                     sql = string.Format("INSERT INTO  wx_sjjl (id, hykh, rq, dj, sl, sysl,jl,czy,zt,bz,xmmch,yxsj,jzfs,ssje,alipay,wxpay,payno,czk,xj,xyk,diy1,diy2,diy3,zdh,rq1,sksj) VALUES (@id, @hykh, @rq, @dj, @sl, @sysl,@jl,@czy,@zt,@bz,@xmmch,@yxsj,@jzfs,@ssje,@alipay,@wxpay,@payno,@czk,@xj,@xyk,@diy1,@diy2,@diy3,@zdh,@rq1,@sksj) ");
 
-                                    SqlParameter[] parameters24 ={
+                                    SqlParameter[] parameters ={
                                         new SqlParameter("@id", SqlDbType.Int),
                                         new SqlParameter("@hykh", SqlDbType.VarChar,50),
                                         new SqlParameter("@rq", SqlDbType.VarChar,50),
@@ -942,33 +930,33 @@ namespace WebApi.Controllers
                                         new SqlParameter("@rq1", SqlDbType.VarChar,50),
                                         new SqlParameter("@sksj", SqlDbType.VarChar,100)
                                     };
-                                    parameters24[0].Value = mymodel3.id;
-                                    parameters24[1].Value = mymodel3.hykh;
-                                    parameters24[2].Value = mymodel3.rq;
-                                    parameters24[3].Value = mymodel3.dj;
-                                    parameters24[4].Value = mymodel3.sl;
-                                    parameters24[5].Value = mymodel3.sysl;
-                                    parameters24[6].Value = mymodel3.jl;
-                                    parameters24[7].Value = mymodel3.czy;
-                                    parameters24[8].Value = mymodel3.zt;
-                                    parameters24[9].Value = mymodel3.bz;
-                                    parameters24[10].Value = mymodel3.xmmch;
-                                    parameters24[11].Value = mymodel3.yxsj;
-                                    parameters24[12].Value = mymodel3.jzfs;
-                                    parameters24[13].Value = mymodel3.ssje;
-                                    parameters24[14].Value = mymodel3.alipay;
-                                    parameters24[15].Value = mymodel3.wxpay;
-                                    parameters24[16].Value = mymodel3.payno;
-                                    parameters24[17].Value = mymodel3.czk;
-                                    parameters24[18].Value = mymodel3.xj;
-                                    parameters24[19].Value = mymodel3.xyk;
-                                    parameters24[20].Value = mymodel3.diy1;
-                                    parameters24[21].Value = mymodel3.diy2;
-                                    parameters24[22].Value = mymodel3.diy3;
-                                    parameters24[23].Value = mymodel3.zdh;
-                                    parameters24[24].Value = mymodel3.rq1;
-                                    parameters24[25].Value = mymodel3.sksj;
-                                    qhsqlconn.ExecuteNonQuery(con, sql, parameters24);
+                                    parameters[0].Value = item.id;
+                                    parameters[1].Value = item.hykh;
+                                    parameters[2].Value = item.rq;
+                                    parameters[3].Value = item.dj;
+                                    parameters[4].Value = item.sl;
+                                    parameters[5].Value = item.sysl;
+                                    parameters[6].Value = item.jl;
+                                    parameters[7].Value = item.czy;
+                                    parameters[8].Value = item.zt;
+                                    parameters[9].Value = item.bz;
+                                    parameters[10].Value = item.xmmch;
+                                    parameters[11].Value = item.yxsj;
+                                    parameters[12].Value = item.jzfs;
+                                    parameters[13].Value = item.ssje;
+                                    parameters[14].Value = item.alipay;
+                                    parameters[15].Value = item.wxpay;
+                                    parameters[16].Value = item.payno;
+                                    parameters[17].Value = item.czk;
+                                    parameters[18].Value = item.xj;
+                                    parameters[19].Value = item.xyk;
+                                    parameters[20].Value = item.diy1;
+                                    parameters[21].Value = item.diy2;
+                                    parameters[22].Value = item.diy3;
+                                    parameters[23].Value = item.zdh;
+                                    parameters[24].Value = item.rq1;
+                                    parameters[25].Value = item.sksj;
+                                    sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                 }
                             }
                         }
@@ -981,27 +969,27 @@ namespace WebApi.Controllers
                         {
                             if (tablename == "ygxx")
                             {
-                                data_ygxx = model["data_ygxx"].ToString();
-                                myreslist5 = JsonConvert.DeserializeObject<List<weixin_api.Model.Ygxx>>(data_ygxx);
+                                data_ygxx = value["data_ygxx"].ToString();
+                                ygxxs = JsonConvert.DeserializeObject<List<weixin_api.Model.Ygxx>>(data_ygxx);
 
-                                foreach (weixin_api.Model.Ygxx mymodel5 in myreslist5)
+                                foreach (weixin_api.Model.Ygxx item in ygxxs)
                                 {
                                     sql = "delete from wx_ygxx where bh=@bh";
-                                    qhsqlconn.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@bh", (object)mymodel5.bh ?? DBNull.Value) });
+                                    sqlHelper.ExecuteNonQuery(con, sql, new SqlParameter[] { new SqlParameter("@bh", (object)item.bh ?? DBNull.Value) });
 
                                     sql = string.Format("INSERT INTO  wx_ygxx (bh,mm,ygmc,zt) VALUES (@bh,@mm,@ygmc,@zt) ");
 
-                                    SqlParameter[] parameters50 ={
+                                    SqlParameter[] parameters ={
                                         new SqlParameter("@bh", SqlDbType.VarChar,50),
                                         new SqlParameter("@mm", SqlDbType.VarChar,50),
                                         new SqlParameter("@ygmc", SqlDbType.VarChar,50),
                                         new SqlParameter("@zt", SqlDbType.VarChar,50)
                                     };
-                                    parameters50[0].Value = mymodel5.bh;
-                                    parameters50[1].Value = mymodel5.mm;
-                                    parameters50[2].Value = mymodel5.ygmc;
-                                    parameters50[3].Value = mymodel5.zt;
-                                    qhsqlconn.ExecuteNonQuery(con, sql, parameters50);
+                                    parameters[0].Value = item.bh;
+                                    parameters[1].Value = item.mm;
+                                    parameters[2].Value = item.ygmc;
+                                    parameters[3].Value = item.zt;
+                                    sqlHelper.ExecuteNonQuery(con, sql, parameters);
                                 }
                             }
                         }
@@ -1009,13 +997,13 @@ namespace WebApi.Controllers
 
                     if (oper == "posthyyd")//预订信息反馈
                     {
-                        data_hyyd = model["data_hyyd"].ToString();
-                        myreslist6 = JsonConvert.DeserializeObject<List<weixin_api.Model.PostHyyd>>(data_hyyd);
+                        data_hyyd = value["data_hyyd"].ToString();
+                        posthyyds = JsonConvert.DeserializeObject<List<weixin_api.Model.PostHyyd>>(data_hyyd);
 
-                        foreach (weixin_api.Model.PostHyyd mymodel6 in myreslist6)
+                        foreach (weixin_api.Model.PostHyyd item in posthyyds)
                         {
                             sql = string.Format("update wx_hyyd  set state=@ydzt,bz=@ydxx,hybh=@hybh,kcmxid=@kcmxid,sjjlid=@sjjlid  where  hyydid=@wlydid  and id=@ydid");
-                            SqlParameter[] parameters51 ={
+                            SqlParameter[] parameters ={
                                         new SqlParameter("@ydzt", SqlDbType.Int),
                                         new SqlParameter("@ydxx", SqlDbType.VarChar,50),
                                         new SqlParameter("@hybh", SqlDbType.VarChar,50),
@@ -1024,14 +1012,14 @@ namespace WebApi.Controllers
                                         new SqlParameter("@wlydid", SqlDbType.Int),
                                         new SqlParameter("@ydid", SqlDbType.Int)
                                     };
-                            parameters51[0].Value = mymodel6.ydzt;
-                            parameters51[1].Value = mymodel6.ydxx;
-                            parameters51[2].Value = mymodel6.hybh;
-                            parameters51[3].Value = mymodel6.kcmxid;
-                            parameters51[4].Value = mymodel6.sjjlid;
-                            parameters51[5].Value = mymodel6.wlydid;
-                            parameters51[6].Value = mymodel6.ydid;
-                            qhsqlconn.ExecuteNonQuery(con, sql, parameters51);
+                            parameters[0].Value = item.ydzt;
+                            parameters[1].Value = item.ydxx;
+                            parameters[2].Value = item.hybh;
+                            parameters[3].Value = item.kcmxid;
+                            parameters[4].Value = item.sjjlid;
+                            parameters[5].Value = item.wlydid;
+                            parameters[6].Value = item.ydid;
+                            sqlHelper.ExecuteNonQuery(con, sql, parameters);
                         }
                     }
                 
