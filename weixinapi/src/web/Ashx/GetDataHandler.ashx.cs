@@ -369,36 +369,36 @@ namespace web.Ashx
             {
                 return CommonMethod.RepBack("error", msg);
             }
-            string ex = "";
+            string error = "";
             SqlHelperHandle sqlhandle = new SqlHelperHandle();
             SqlConnection mycon = sqlhandle.RetConnection();
             string sql = "";
             try
             {
                 sql = "update wx_hyyd  set  cancelstate=0  where  hyydid=@hyydid and (@hidtype='jl' or hybh=@hybh) ";
-                SqlParameter[] paras2 = {
+                SqlParameter[] paras = {
                                            new SqlParameter("@hyydid", SqlDbType.Int),
                                            new SqlParameter("@hidtype", SqlDbType.VarChar),
                                            new SqlParameter("@hybh", SqlDbType.VarChar) };
 
-                paras2[0].Value = int.Parse(ydid);
-                paras2[1].Value = login.HidType;
-                paras2[2].Value = login.Hideuserbh;
-                sqlhandle.ExecuteNonQuery(mycon, sql, paras2);
+                paras[0].Value = int.Parse(ydid);
+                paras[1].Value = login.HidType;
+                paras[2].Value = login.Hideuserbh;
+                sqlhandle.ExecuteNonQuery(mycon, sql, paras);
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ex = ex1.Message;
-                LogHelper.Info("signin处理异常:" + ex1.Message ?? "", LogType.Overall);
+                error = ex.Message;
+                LogHelper.Info("signin处理异常:" + ex.Message ?? "", LogType.Overall);
 
-                return CommonMethod.RepBack("error", ex1.Message ?? "");
+                return CommonMethod.RepBack("error", ex.Message ?? "");
             }
             finally
             {
                 mycon.Close();
             }
 
-            if (string.IsNullOrEmpty(ex))
+            if (string.IsNullOrEmpty(error))
             {
                 return CommonMethod.RepBack("success", "取消预约已提交审核，请2秒后刷新查看结果！");
             }
@@ -432,7 +432,7 @@ namespace web.Ashx
                 return CommonMethod.RepBack("error", msg);
             }
 
-            string ex = "";
+            string error = "";
             SqlHelperHandle sqlhandle = new SqlHelperHandle();
             SqlConnection mycon = sqlhandle.RetConnection();
             string sql = "";
@@ -450,7 +450,7 @@ namespace web.Ashx
                 for (int i = 0; i < idlist.Length; i++)
                 {
                     sql = "update wx_hyyd set qdrq=@qdrq ,czy=@czy,qdstate=@qdstate  where  hyydid=@id  and  kcmxid=@kcmxid and (@hidtype='jl' or hybh=@hybh) ";
-                    SqlParameter[] paras2 = {
+                    SqlParameter[] paras = {
                                            new SqlParameter("@id", SqlDbType.Int),
                                            new SqlParameter("@kcmxid", SqlDbType.Int),
                                            new SqlParameter("@qdrq",SqlDbType.VarChar),
@@ -459,29 +459,29 @@ namespace web.Ashx
                                            new SqlParameter("@hidtype", SqlDbType.VarChar),
                                            new SqlParameter("@hybh", SqlDbType.VarChar)};
 
-                    paras2[0].Value = int.Parse(idlist[i]);
-                    paras2[1].Value = int.Parse(kcmxid);
-                    paras2[2].Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    paras2[3].Value = login.UserName;
-                    paras2[4].Value = 0;
-                    paras2[5].Value = login.HidType;
-                    paras2[6].Value = login.Hideuserbh;
-                    sqlhandle.ExecuteNonQuery(mycon, sql, paras2);
+                    paras[0].Value = int.Parse(idlist[i]);
+                    paras[1].Value = int.Parse(kcmxid);
+                    paras[2].Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    paras[3].Value = login.UserName;
+                    paras[4].Value = 0;
+                    paras[5].Value = login.HidType;
+                    paras[6].Value = login.Hideuserbh;
+                    sqlhandle.ExecuteNonQuery(mycon, sql, paras);
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ex = ex1.Message;
-                LogHelper.Info("signin处理异常:" + ex1.Message ?? "", LogType.Overall);
+                error = ex.Message;
+                LogHelper.Info("signin处理异常:" + ex.Message ?? "", LogType.Overall);
 
-                return CommonMethod.RepBack("error", ex1.Message ?? "");
+                return CommonMethod.RepBack("error", ex.Message ?? "");
             }
             finally
             {
                 mycon.Close();
             }
 
-            if (string.IsNullOrEmpty(ex))
+            if (string.IsNullOrEmpty(error))
             {
                 return CommonMethod.RepBack("success", "签到数据已提交审核，请2秒后刷新查看!");
             }
