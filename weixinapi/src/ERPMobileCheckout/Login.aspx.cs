@@ -26,20 +26,16 @@ namespace ERPMobileCheckout
             BLLLoginList bll = new BLLLoginList();
             this.spanTitle.InnerHtml = "";
 
-            SqlHelperHandle sh = new SqlHelperHandle();
-            SqlConnection cn = sh.RetConnection();
-
-            if (string.IsNullOrEmpty(username.Value.ToString()))
+            if (string.IsNullOrEmpty(username.Value))
             {
                 this.spanTitle.InnerHtml = "登录账户不能为空！";
                 return;
             }
-            string pswd = string.Empty;
+            string msg = string.Empty;
             string bh = string.Empty;
             string jlname = string.Empty;
-            string imgName = string.Empty;
 
-            string strSqlCount = "";
+            string strSql = "";
 
 
             if (hidlogintype.Value == "")
@@ -50,17 +46,17 @@ namespace ERPMobileCheckout
 
             if (hidlogintype.Value == "member")
             {
-                strSqlCount = "select * from  wx_hyxx  where  (hykh=@hykh or mobileno=@hykh) and  hymm=@hymm ";
+                strSql = "select * from  wx_hyxx  where  (hykh=@hykh or mobileno=@hykh) and  hymm=@hymm ";
 
-                SqlParameter[] ParamCount = new SqlParameter[]
+                SqlParameter[] paras = new SqlParameter[]
                  {
                     new SqlParameter("@hykh", SqlDbType.VarChar),
                     new SqlParameter("@hymm", SqlDbType.VarChar)
                  };
-                ParamCount[0].Value = username.Value.Trim();
-                ParamCount[1].Value = password.Value;
+                paras[0].Value = username.Value.Trim();
+                paras[1].Value = password.Value;
 
-                DataTable dtPassword = webapidal.SqlHelper.ExecuteTable(strSqlCount, ParamCount);
+                DataTable dtPassword = webapidal.SqlHelper.ExecuteTable(strSql, paras);
                 if (dtPassword != null && dtPassword.Rows.Count > 0)
                 {
                     weixin_api.Model.ModelAccount model = new weixin_api.Model.ModelAccount();
@@ -69,9 +65,9 @@ namespace ERPMobileCheckout
                     model.UserBh = dtPassword.Rows[0]["hykh"].ToString();
                     model.HidType = "member";
                     bh = dtPassword.Rows[0]["hykh"].ToString();
-                    if (!bll.LoginAccountInfo(model, ref pswd))
+                    if (!bll.LoginAccountInfo(model, ref msg))
                     {
-                        this.spanTitle.InnerHtml = pswd;
+                        this.spanTitle.InnerHtml = msg;
                         return;
                     }
                     Response.Redirect("~/gymPages/MemberCourse.aspx?bh=" + bh);
@@ -80,16 +76,16 @@ namespace ERPMobileCheckout
             }
             else if (hidlogintype.Value == "jl")
             {
-                strSqlCount = "select * from  wx_ygxx  where ( bh=@bh or ygmc=@bh) and  mm=@mm and zt='正常' ";
-                SqlParameter[] ParamCount = new SqlParameter[]
+                strSql = "select * from  wx_ygxx  where ( bh=@bh or ygmc=@bh) and  mm=@mm and zt='正常' ";
+                SqlParameter[] paras = new SqlParameter[]
                  {
                     new SqlParameter("@bh", SqlDbType.VarChar),
                     new SqlParameter("@mm", SqlDbType.VarChar)
                  };
-                ParamCount[0].Value = username.Value.Trim();
-                ParamCount[1].Value = password.Value;
+                paras[0].Value = username.Value.Trim();
+                paras[1].Value = password.Value;
 
-                DataTable dtPassword = webapidal.SqlHelper.ExecuteTable(strSqlCount, ParamCount);
+                DataTable dtPassword = webapidal.SqlHelper.ExecuteTable(strSql, paras);
                 if (dtPassword != null && dtPassword.Rows.Count > 0)
                 {
                     weixin_api.Model.ModelAccount model = new weixin_api.Model.ModelAccount();
@@ -98,9 +94,9 @@ namespace ERPMobileCheckout
                     model.UserBh = dtPassword.Rows[0]["bh"].ToString();
                     model.HidType = "jl";
                     jlname = dtPassword.Rows[0]["ygmc"].ToString();
-                    if (!bll.LoginAccountInfo(model, ref pswd))
+                    if (!bll.LoginAccountInfo(model, ref msg))
                     {
-                        this.spanTitle.InnerHtml = pswd;
+                        this.spanTitle.InnerHtml = msg;
                         return;
                     }
                     Response.Redirect("~/gymPages/StudentSubscribe.aspx?jlid=" + jlname);

@@ -21,7 +21,6 @@ namespace weixin_api.gymPages
         //修改密码
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
-            BLLLoginList bll = new BLLLoginList();
             SqlHelperHandle sqlHelp = new SqlHelperHandle();
             SqlConnection cn = sqlHelp.RetConnection();
 
@@ -31,64 +30,63 @@ namespace weixin_api.gymPages
                 return;
             }
 
-            _Hykh = bh;
             _mm = confirmpwd.Value;
 
-            string strSqlCount = "";
+            string strSql = "";
 
             if (hidtype == "member")
             {
-                strSqlCount = "select * from  wx_hyxx  where   hykh=@hykh  and  hymm=@hymm ";
-                SqlParameter[] ParamCount = new SqlParameter[]
+                strSql = "select * from  wx_hyxx  where   hykh=@hykh  and  hymm=@hymm ";
+                SqlParameter[] ParamCheck = new SqlParameter[]
                  {
                     new SqlParameter("@hykh", SqlDbType.VarChar),
                     new SqlParameter("@hymm", SqlDbType.VarChar)
                  };
-                ParamCount[0].Value = _Hykh;
-                ParamCount[1].Value = oldpwd.Value;
-                DataTable dtByHykh = webapidal.SqlHelper.ExecuteTable(strSqlCount, ParamCount);
+                ParamCheck[0].Value = bh;
+                ParamCheck[1].Value = oldpwd.Value;
+                DataTable dtByHykh = webapidal.SqlHelper.ExecuteTable(strSql, ParamCheck);
                 if (dtByHykh != null && dtByHykh.Rows.Count == 0)
                 {
                     this.spanTitle.InnerHtml = "密码错误，请重新输入！";
                     return;
                 }
 
-                strSqlCount = " update  wx_hyxx  set  hymm=@hymm  where  hykh=@hykh ";
+                strSql = " update  wx_hyxx  set  hymm=@hymm  where  hykh=@hykh ";
                 SqlParameter[] Param = new SqlParameter[]
                  {
                     new SqlParameter("@hykh", SqlDbType.VarChar),
                     new SqlParameter("@hymm", SqlDbType.VarChar)
                  };
-                Param[0].Value = _Hykh;
+                Param[0].Value = bh;
                 Param[1].Value = _mm;
-                sqlHelp.ExecuteNonQuery(cn, strSqlCount, Param);
+                sqlHelp.ExecuteNonQuery(cn, strSql, Param);
 
             }
             else if (hidtype == "jl")
             {
-                strSqlCount = "select * from  wx_ygxx  where  bh=@bh  and  mm=@mm and zt='正常' ";
-                SqlParameter[] ParamCount = new SqlParameter[]
+                strSql = "select * from  wx_ygxx  where  bh=@bh  and  mm=@mm and zt='正常' ";
+                SqlParameter[] ParamCheck = new SqlParameter[]
                  {
                     new SqlParameter("@bh", SqlDbType.VarChar),
                     new SqlParameter("@mm", SqlDbType.VarChar)
                  };
-                ParamCount[0].Value = _Hykh;
-                ParamCount[1].Value = oldpwd.Value;
-                DataTable dtByHykh = webapidal.SqlHelper.ExecuteTable(strSqlCount, ParamCount);
+                ParamCheck[0].Value = bh;
+                ParamCheck[1].Value = oldpwd.Value;
+                DataTable dtByHykh = webapidal.SqlHelper.ExecuteTable(strSql, ParamCheck);
                 if (dtByHykh != null && dtByHykh.Rows.Count == 0)
                 {
                     this.spanTitle.InnerHtml = "密码错误，请重新输入！";
                     return;
                 }
-                strSqlCount = "update  wx_ygxx  set  mm=@mm  where  bh=@bh  and  zt='正常' ";
+                strSql = "update  wx_ygxx  set  mm=@mm  where  bh=@bh  and  zt='正常' ";
                 SqlParameter[] Param = new SqlParameter[]
                  {
                     new SqlParameter("@bh", SqlDbType.VarChar),
                     new SqlParameter("@mm", SqlDbType.VarChar)
                  };
-                Param[0].Value = _Hykh;
+                Param[0].Value = bh;
                 Param[1].Value = _mm;
-                sqlHelp.ExecuteNonQuery(cn, strSqlCount, Param);
+                sqlHelp.ExecuteNonQuery(cn, strSql, Param);
             }
         }
 
@@ -105,7 +103,6 @@ namespace weixin_api.gymPages
         }
         private string bh = "";
         private string pwtype = "";
-        private string _Hykh = string.Empty;
         private string _mm = string.Empty;
         private string hidtype = "";
         private string name = "";

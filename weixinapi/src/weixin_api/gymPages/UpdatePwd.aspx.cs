@@ -23,7 +23,6 @@ namespace weixin_api.gymPages
 
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
-            BLLLoginList loginmodel = new BLLLoginList();
             SqlHelperHandle helper = new SqlHelperHandle();
             SqlConnection conn = helper.RetConnection();
             if (confirmpwd.Value != newpwd.Value)
@@ -41,15 +40,15 @@ namespace weixin_api.gymPages
             if (logintype == "member")
             {
                 sqlUpdate = "select * from  wx_hyxx  where   hykh=@hykh  and  hymm=@hymm ";
-                SqlParameter[] paramsUpdate = new SqlParameter[2];
-                paramsUpdate[0] = new SqlParameter("@hykh", SqlDbType.VarChar);
-                paramsUpdate[1] = new SqlParameter("@hymm", SqlDbType.VarChar);
-                paramsUpdate[0].Value = varbh;
-                paramsUpdate[1].Value = oldpwd.Value;
-                DataTable dtUpdate = SqlHelper.ExecuteTable(sqlUpdate, paramsUpdate);
-                if (dtUpdate != null)
+                SqlParameter[] paramsCheck = new SqlParameter[2];
+                paramsCheck[0] = new SqlParameter("@hykh", SqlDbType.VarChar);
+                paramsCheck[1] = new SqlParameter("@hymm", SqlDbType.VarChar);
+                paramsCheck[0].Value = varbh;
+                paramsCheck[1].Value = oldpwd.Value;
+                DataTable dtCheck = SqlHelper.ExecuteTable(sqlUpdate, paramsCheck);
+                if (dtCheck != null)
                 {
-                    if (dtUpdate.Rows.Count==0)
+                    if (dtCheck.Rows.Count==0)
                     {
                         spanTitle.InnerHtml = "密码错误，请重新输入！";
                         return;
@@ -62,21 +61,21 @@ namespace weixin_api.gymPages
                 paramUpdate[1] = new SqlParameter("@hymm", SqlDbType.VarChar);
                 paramUpdate[0].Value = varbh;
                 paramUpdate[1].Value = varconfirmpwd;
-                int cout1 = helper.ExecuteNonQuery(conn, sqlUpdate, paramUpdate);
+                helper.ExecuteNonQuery(conn, sqlUpdate, paramUpdate);
             }
             else if (logintype == "jl")
             {
                 //更新密码
                 sqlUpdate = "select * from  wx_ygxx  where  bh=@bh  and  mm=@mm and zt='正常' ";
-                SqlParameter[] paramsUpdate1 = new SqlParameter[2];
-                paramsUpdate1[0] = new SqlParameter("@bh", SqlDbType.VarChar);
-                paramsUpdate1[1] = new SqlParameter("@mm", SqlDbType.VarChar);
-                paramsUpdate1[0].Value = varbh;
-                paramsUpdate1[1].Value = oldpwd.Value;
-                DataTable dtUpdate1 = SqlHelper.ExecuteTable(sqlUpdate, paramsUpdate1);
-                if (dtUpdate1 != null )
+                SqlParameter[] paramsCheck = new SqlParameter[2];
+                paramsCheck[0] = new SqlParameter("@bh", SqlDbType.VarChar);
+                paramsCheck[1] = new SqlParameter("@mm", SqlDbType.VarChar);
+                paramsCheck[0].Value = varbh;
+                paramsCheck[1].Value = oldpwd.Value;
+                DataTable dtCheck = SqlHelper.ExecuteTable(sqlUpdate, paramsCheck);
+                if (dtCheck != null )
                 {
-                    if (dtUpdate1.Rows.Count == 0)
+                    if (dtCheck.Rows.Count == 0)
                     {
                         spanTitle.InnerHtml = "密码错误，请重新输入！";
                         return;
@@ -85,12 +84,12 @@ namespace weixin_api.gymPages
 
                 }
                 sqlUpdate = "update  wx_ygxx  set  mm=@mm  where  bh=@bh  and  zt='正常' ";
-                SqlParameter[] paramUpdate1 = new SqlParameter[2];
-                paramUpdate1[0] = new SqlParameter("@bh", SqlDbType.VarChar);
-                paramUpdate1[1] = new SqlParameter("@mm", SqlDbType.VarChar);
-                paramUpdate1[0].Value = varbh;
-                paramUpdate1[1].Value = varconfirmpwd;
-                int cout = helper.ExecuteNonQuery(conn, sqlUpdate, paramUpdate1);
+                SqlParameter[] paramUpdate = new SqlParameter[2];
+                paramUpdate[0] = new SqlParameter("@bh", SqlDbType.VarChar);
+                paramUpdate[1] = new SqlParameter("@mm", SqlDbType.VarChar);
+                paramUpdate[0].Value = varbh;
+                paramUpdate[1].Value = varconfirmpwd;
+                helper.ExecuteNonQuery(conn, sqlUpdate, paramUpdate);
             }
             
         }
