@@ -11,11 +11,11 @@ namespace weixin_api
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            FileStream fs2 = new FileStream(Server.MapPath(".") + "\\menu.txt", FileMode.Open);
-            StreamReader strmReader = new StreamReader(fs2, System.Text.Encoding.GetEncoding("GBK"));
+            FileStream fs = new FileStream(Server.MapPath(".") + "\\menu.txt", FileMode.Open);
+            StreamReader strmReader = new StreamReader(fs, System.Text.Encoding.GetEncoding("GBK"));
             string postData = strmReader.ReadToEnd();
             strmReader.Close();
-            fs2.Close();
+            fs.Close();
             String access_token = Request.QueryString["p"];
             this.GetPage(string.Format("{0}/cgi-bin/menu/create?access_token={1}", AppSettingsConfig.WeChatApi, access_token), postData);
         }
@@ -41,7 +41,6 @@ namespace weixin_api
                 StreamReader sr = new StreamReader(myStream, encoding);
                 string returnvalue = sr.ReadToEnd();
                 sr.Close();
-                string response = string.Empty;
                 Response.Write(returnvalue);
                 return returnvalue;
             }

@@ -30,7 +30,6 @@ namespace weixin_api
                 StreamReader sr = new StreamReader(myStream, encoding);
                 string returnvalue = sr.ReadToEnd();
                 sr.Close();
-                string response = string.Empty;
                 Response.Write(returnvalue);
                 return returnvalue;
             }

@@ -13,7 +13,6 @@ namespace weixin_api.Ashx
         {
             context.Response.ContentType = "text/plain";
             context.Response.Write("Hello World");
-            string token = context.Request.Headers.Get("");
         }
 
         public bool IsReusable

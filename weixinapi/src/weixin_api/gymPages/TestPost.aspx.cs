@@ -35,16 +35,16 @@ namespace weixin_api.gymPages
             objhttpWebRequest.Headers.Set("Pragma", "no-cache");
 
             //获取HTTPWEBREQUEST返回流对象
-            HttpWebResponse objhttpWebResopse = (HttpWebResponse)objhttpWebRequest.GetResponse();
-            Stream objStream = objhttpWebResopse.GetResponseStream();  //得到响应流
+            HttpWebResponse objhttpWebResponse = (HttpWebResponse)objhttpWebRequest.GetResponse();
+            Stream objStream = objhttpWebResponse.GetResponseStream();  //得到响应流
             StreamReader st = new StreamReader(objStream, System.Text.Encoding.UTF8);
-            string str = st.ReadToEnd();  //获取到字符串
+            st.ReadToEnd();  //获取到字符串
 
             contents1.Close();
             st.Close();
             objStream.Close();
             objhttpWebRequest.Abort();
-            objhttpWebResopse.Close();
+            objhttpWebResponse.Close();
             
         }
     }
