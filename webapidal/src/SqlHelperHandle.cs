@@ -170,14 +170,14 @@ namespace webapidal
                 sqlcmd.Transaction = sqltran;
             }
             sqlcmd.ExecuteNonQuery();
-            Dictionary<string, string> dir = new Dictionary<string, string>();
+            Dictionary<string, string> dic = new Dictionary<string, string>();
             foreach (string strKey in outArrValues)
             {
                 // Each key must name an output parameter already in paras; Dictionary.Add throws
                 // on a duplicate key, and a DBNull output value becomes an empty string.
-                dir.Add(strKey, sqlcmd.Parameters[strKey].Value.ToString());
+                dic.Add(strKey, sqlcmd.Parameters[strKey].Value.ToString());
             }
-            return dir;
+            return dic;
         }
 
 
@@ -205,18 +205,18 @@ namespace webapidal
         /// <summary>
         /// 根据数据表dtUp的值，按主键逐行更新数据库表中指定列的值
         /// </summary>
-        public void UpDataTable(SqlConnection SqlCon, string strTableName, DataTable dtUp, string keyID, string[] arrFiled)
+        public void UpDataTable(SqlConnection SqlCon, string strTableName, DataTable dtUp, string keyID, string[] arrField)
         {
             string strUp = string.Empty;
-            if (arrFiled == null) return;
+            if (arrField == null) return;
             foreach (DataRow dr in dtUp.Rows)
             {
                 strUp = " update " + strTableName + " set ";
                 List<SqlParameter> paras = new List<SqlParameter>();
 
-                if (arrFiled != null)
+                if (arrField != null)
                 {
-                    foreach (string strFiled in arrFiled)
+                    foreach (string strField in arrField)
                     {
                         // Names are numbered by list position, so with fields {"Name","Age"} each
                         // row sends "Name=@p0,Age=@p1" and the key always goes in last as
@@ -225,18 +225,18 @@ namespace webapidal
                         // String columns are sent as ToString() text, so a DBNull value there
                         // becomes an empty string rather than NULL; other types pass the cell
                         // value through unchanged.
-                        if (dtUp.Columns[strFiled].DataType == typeof(System.String))
+                        if (dtUp.Columns[strField].DataType == typeof(System.String))
                         {
-                            paras.Add(new SqlParameter(paraName, dr[strFiled].ToString()));
+                            paras.Add(new SqlParameter(paraName, dr[strField].ToString()));
                         }
                         else
                         {
-                            paras.Add(new SqlParameter(paraName, dr[strFiled]));
+                            paras.Add(new SqlParameter(paraName, dr[strField]));
                         }
-                        strUp += strFiled + "=" + paraName + ",";
+                        strUp += strField + "=" + paraName + ",";
                     }
                 }
-                // Trims the trailing comma of the last "col=@pN," pair. With an empty arrFiled it
+                // Trims the trailing comma of the last "col=@pN," pair. With an empty arrField it
                 // would cut the space after "set" and produce invalid SQL instead.
                 strUp=strUp.Substring(0,strUp.Length-1) + " where " + keyID + "=@keyValue";
                 // The key is always sent as text, whatever the key column's type, and SQL Server
