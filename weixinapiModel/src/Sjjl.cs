@@ -29,7 +29,7 @@ namespace weixin_api.Model
         public decimal? dj { get
         {
             if (!_dj.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _dj;
         }
@@ -51,7 +51,7 @@ namespace weixin_api.Model
         public decimal? ssje {get
         {
             if (!_ssje.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _ssje;
         }
@@ -64,7 +64,7 @@ namespace weixin_api.Model
         public decimal? alipay { get
         {
             if (!_alipay.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _alipay;
         }
@@ -73,7 +73,7 @@ namespace weixin_api.Model
         public decimal? wxpay { get
         {
             if (!_wxpay.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _wxpay;
         }
@@ -86,7 +86,7 @@ namespace weixin_api.Model
         public decimal? czk { get
         {
             if (!_czk.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _czk;
         }
@@ -95,7 +95,7 @@ namespace weixin_api.Model
         public decimal? xj { get
         {
             if (!_xj.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _xj;
         }
@@ -106,7 +106,7 @@ namespace weixin_api.Model
             get
             {
                 if (!_xyk.HasValue)
-                { return new decimal(0); }
+                { return 0m; }
                 else
                     return _xyk;
             }
@@ -115,7 +115,7 @@ namespace weixin_api.Model
         public decimal? diy1 { get
         {
             if (!_diy1.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _diy1;
         }
@@ -124,7 +124,7 @@ namespace weixin_api.Model
         public decimal? diy2 { get
         {
             if (!_diy2.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _diy2;
         }
@@ -133,7 +133,7 @@ namespace weixin_api.Model
         public decimal? diy3 { get
         {
             if (!_diy3.HasValue)
-            { return new decimal(0); }
+            { return 0m; }
             else
                 return _diy3;
         }
@@ -149,16 +149,16 @@ namespace weixin_api.Model
         /// </summary>
         public Sjjl()
         {
-            _dj = new decimal(0);
-            _ssje = new decimal(0);
-            _alipay = new decimal(0);
-            _wxpay = new decimal(0);
-            _czk = new decimal(0);
-            _xj = new decimal(0);
-            _xyk = new decimal(0);
-            _diy1 = new decimal(0);
-            _diy2 = new decimal(0);
-            _diy3 = new decimal(0);
+            _dj = 0m;
+            _ssje = 0m;
+            _alipay = 0m;
+            _wxpay = 0m;
+            _czk = 0m;
+            _xj = 0m;
+            _xyk = 0m;
+            _diy1 = 0m;
+            _diy2 = 0m;
+            _diy3 = 0m;
         }
     }
 }
