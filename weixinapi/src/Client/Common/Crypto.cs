@@ -80,7 +80,7 @@ namespace Client.Common
         /// <param name="blockSize">每块大小</param>
         private static byte[] PKCS7Decoder(byte[] input, int blockSize)
         {
-            int pad = (int)input[input.Length - 1];
+            int pad = input[input.Length - 1];
             if (pad > 0 && pad <= blockSize)
             {
                 byte[] bs = new byte[input.Length - pad];
