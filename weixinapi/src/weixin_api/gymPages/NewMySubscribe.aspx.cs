@@ -10,7 +10,6 @@ namespace weixin_api.gymPages
     public partial class NewMySubscribe : weixin_apicommon.BasePage
     {
         weixin_api.Model.ModelLoginList model = new weixin_api.Model.ModelLoginList();
-        string key = "11111111111111111111111111111111";
         public string Jmjl
         {
             get;

@@ -15,7 +15,6 @@ namespace weixin_api.gymPages
     public partial class StudentSubscribe : BasePage
     {
         ModelLoginList model = new ModelLoginList();
-        string key = "11111111111111111111111111111111";
         protected void Page_Load(object sender, EventArgs e)
         {
             model = base.GetModelLoginList();          
